@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class MapSlotButton : MonoBehaviour, IPointerClickHandler {
+	public int	MapId;
+
+	public void OnPointerClick(PointerEventData data) {
+		ConnectMenu.instance.selectedMap = MapId;
+	}
+}

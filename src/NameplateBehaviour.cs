@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NameplateBehaviour : MonoBehaviour {
+
+    private Image rankSprite;
+    private Text playername;
+
+    [HideInInspector]
+    public Transform controller;
+
+    private void Start() {
+        rankSprite = transform.GetChild(0).GetComponent<Image>();
+        playername = GetComponent<Text>();
+    }
+
+    private void Update() {
+        if (controller != null) {
+            if (controller == null || Camera.main == null) return;
+
+            try {
+            }
+            catch { }
+        }
+    }
+}
