@@ -162,7 +162,7 @@ public class AI : MonoBehaviour
         }
 
         //If player is within sight then aggro
-        if (RoomMultiplayerMenu.instance && AmmoDisplay.instance.mode == AmmoDisplayMode.SoldierInfantry)
+        if (RoomMultiplayerMenu.instance && !AmmoDisplay.instance.CurrentVehicle)
             if (Vector3.Distance(player.transform.position, transform.position) <= AggroRadius)
             {
                 RaycastHit hit;
@@ -224,13 +224,13 @@ public class AI : MonoBehaviour
         }
 
         // In vehicle mode, an enemy drops any target that is not the current vehicle.
-        if ((AmmoDisplay.instance.mode == AmmoDisplayMode.Vehicle && AmmoDisplay.instance.CurrentVehicle != objectToAttack))
+        if ((AmmoDisplay.instance.CurrentVehicle && AmmoDisplay.instance.CurrentVehicle != objectToAttack))
         {
             objectToAttack = null;
             state = States.Idle;
             return;
         }
-        if (AmmoDisplay.instance.mode == AmmoDisplayMode.SoldierInfantry && !objectToAttack.CompareTag("Player"))
+        if (!AmmoDisplay.instance.CurrentVehicle && !objectToAttack.CompareTag("Player"))
         {
             objectToAttack = null;
             state = States.Idle;

@@ -509,9 +509,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                         {
                             zombieWaves[0].spawnPoints.Add(waveSpawnpoint);
                         }
-                        // The int Random.Range upper bound is exclusive, so the last spawn point
-                        // is never picked.
-                        int randomSpawnPoint = UnityEngine.Random.Range(0, zombieWaves[0].spawnPoints.Count - 1);
+                        int randomSpawnPoint = UnityEngine.Random.Range(0, zombieWaves[0].spawnPoints.Count);
                         // Seeding from the current millisecond gives the same pick for calls
                         // within the same millisecond.
                         int randomAiIndex = new System.Random(DateTime.Now.Millisecond).Next(0, zombieWaves[0].Ai.Count); 
@@ -563,7 +561,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                                 humanWaves[0].spawnPoints.Add(waveSpawnpoint);
                             }
                         }
-                        int randomSpawnPoint = UnityEngine.Random.Range(0, humanWaves[0].spawnPoints.Count - 1);
+                        int randomSpawnPoint = UnityEngine.Random.Range(0, humanWaves[0].spawnPoints.Count);
                         int randomAiIndex = new System.Random(DateTime.Now.Millisecond).Next(0, humanWaves[0].Ai.Count);
                         GameObject go = Instantiate(humanWaves[0].Ai[randomAiIndex].prefab, humanWaves[0].spawnPoints[randomSpawnPoint].position, Quaternion.identity);
                         aiAlive.Add(go);
@@ -625,9 +623,7 @@ public class AiSpawner : Singleton<AiSpawner> {
     {
         if (aiAlive.Count != maxAi)
         {
-            // The exclusive upper bound means the last spawn point is never chosen, and a single
-            // point gives index 0.
-            Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count - 1)].transform;
+            Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count)].transform;
             bool spawnPointOccupied = false;
             foreach (GameObject ai in aiAlive)
                 if (ai && Vector3.Distance(ai.transform.position, spawnPoint.transform.position) < ai.GetComponent<UnityEngine.AI.NavMeshAgent>().radius)
@@ -659,7 +655,7 @@ public class AiSpawner : Singleton<AiSpawner> {
     {
         if (aiAlive.Count != maxAi)
         {
-            Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count - 1)].transform;
+            Transform spawnPoint = spawnPoints[UnityEngine.Random.Range(0, spawnPoints.Count)].transform;
             bool spawnPointOccupied = false;
             foreach (GameObject ai in aiAlive)
                 if (Vector3.Distance(ai.transform.position, spawnPoint.transform.position) < ai.GetComponent<UnityEngine.AI.NavMeshAgent>().radius)

@@ -353,6 +353,7 @@ public class Authentication : MonoBehaviour
                         }
                         AccountUtility.ParseAccountData(MyAccount, result);
                         PushProgress();
+                        yield return StartCoroutine(_GetPositionInRanking());
                         if ((PlayerPrefs.HasKey("username") && MyAccount.username != PlayerPrefs.GetString("username")) || PlayerPrefs.GetInt("GuestLastTime") == 1)
                         {
                             PlayerPrefs.SetString("CustomName", string.Empty);

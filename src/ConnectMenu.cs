@@ -197,6 +197,10 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		Feedback.ShowPopup("LOADING", 1000f);
 	}
 
+	public void SetGameMode(string mode) {
+		gameMode = mode;
+	}
+
 	void FadeScreen() {
 		if (connectingToRoom) {
 			fadeDir = 1;

@@ -83,7 +83,7 @@ public class MenuButton : MonoBehaviour, IPointerClickHandler {
 
             case ButtonAction.Singleplayer:
                 Feedback.instance.m_loadingObject.SetActive(true);
-                ConnectMenu.LoadScene("Singleplayer Menu");
+                ConnectMenu.LoadScene("Singleplayer menu");
                 break;
 
 
@@ -221,7 +221,7 @@ public class MenuButton : MonoBehaviour, IPointerClickHandler {
                 break;
 
             case ButtonAction.SwapWeaponUiButton:
-                if (AmmoDisplay.instance.mode == AmmoDisplay.Style.Modern) {
+                if (AmmoDisplay.instance.mode == AmmoDisplay.AmmoDisplayMode.instant) {
                     for (int i = 0; i < transform.parent.childCount; i++) {
                         if (transform.parent.GetChild(i).gameObject == gameObject) {
                             i += 2;

@@ -345,10 +345,8 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
                         }
                     }
 
-                    // The upper bound here is Count - 1 and exclusive, so the last spawn point is
-                    // never chosen unless it is the only one. Used points are removed below and
-                    // the list is refilled when it empties.
-                    int sp = UnityEngine.Random.Range(0, zombieWaves[0].spawnPoints.Count - 1);
+                    // Used points are removed below and the list is refilled when it empties.
+                    int sp = UnityEngine.Random.Range(0, zombieWaves[0].spawnPoints.Count);
                     int wai = new System.Random(DateTime.Now.Millisecond).Next(0, zombieWaves[0].Ai.Count);
 
                     var c = PhotonNetwork.Instantiate(

@@ -19,6 +19,10 @@ public class NameplateBehaviour : MonoBehaviour {
             if (controller == null || Camera.main == null) return;
 
             try {
+                transform.position = Camera.main.WorldToScreenPoint(controller.position + Vector3.up * 2);
+                PhotonPlayer owner = controller.gameObject.GetPhotonView().owner;
+                playername.text = owner.name;
+                rankSprite.sprite = GameResources.instance.GetRankSpriteByLevel((int)owner.customProperties["level"]);
             }
             catch { }
         }

@@ -367,9 +367,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 		MultiplayerWaveManager.instance.aiAlive.Add(go);
 		if (PhotonNetwork.room.customProperties["GameMode"].ToString() == "YouVsBots")
 		{
-			// Random.Range with ints excludes the upper bound, so the last spawn point in the list
-			// is never chosen.
-			int sp = UnityEngine.Random.Range(0, instance.team_2.spawnPoints.Count - 1);
+			int sp = UnityEngine.Random.Range(0, instance.team_2.spawnPoints.Count);
 
 			int limit;
 			// The bot cap is the smaller of limitAiInYouVsBots and maxAi per player. Example:
@@ -392,7 +390,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
         }
 		else
 		{
-			int sp = UnityEngine.Random.Range(0, aiSpawnPoints.Count - 1);
+			int sp = UnityEngine.Random.Range(0, aiSpawnPoints.Count);
 
 			if (aiSpawned >= ConnectMenu.instance.maxAi)
 			{

@@ -337,7 +337,7 @@ Singleton<SinglePlayerGameManager>
                         PlayerPrefs.SetInt("SpFind Object best time", Mathf.CeilToInt((int)(DateTime.Now.Subtract(DateTime.MinValue).TotalSeconds - Singleton<AiSpawner>.Instance.refTime)));
                     }
                     break;
-                case "SpKill a number of zombies":
+                case "SpKills":
                     if (PlayerPrefs.HasKey("SpKill a number of zombies best time"))
                     {
                         if (PlayerPrefs.GetInt("SpKill a number of zombies best time") > Mathf.CeilToInt((int)(DateTime.Now.Subtract(DateTime.MinValue).TotalSeconds - Singleton<AiSpawner>.Instance.refTime)))

@@ -22,6 +22,12 @@ public class ZombieRagdollTexturizer : MonoBehaviour
     [PunRPC]
     public void applyNewTexture(int tex)
     {
-
+        TextureGroup t = possibleTextures[tex];
+        headMesh.material.mainTexture = t.head;
+        bodyMesh.material.mainTexture = t.body;
+        hand01Mesh.material.mainTexture = t.hands;
+        hand02Mesh.material.mainTexture = t.hands;
+        leg01Mesh.material.mainTexture = t.legs;
+        leg02Mesh.material.mainTexture = t.legs;
     }
 }

@@ -1,0 +1,66 @@
+// The start: does the Unity player's part (scenes, frames, input) and reads commands from standard input.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main()
+	{
+		Boot.Start();
+		Boot.LoadLogin();
+		List<string> shown = Show(new List<string>(), true);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			Console.WriteLine("> " + line.Trim());
+			if (words[0] == "quit") break;
+			try { Run(words); }
+			catch (Exception ex) { Console.WriteLine("! " + ex.Message); }
+			shown = Show(shown, words[0] == "screen");
+		}
+		Boot.Stop();
+	}
+
+	static GameObject At(string path) { return EngineHost.Find(path) ?? throw new ArgumentException("nothing active at " + path); }
+
+	static void Run(string[] w)
+	{
+		switch (w[0])
+		{
+			case "click": EngineHost.Click(At(w[1])); EngineHost.Frames(5); break;
+			case "type": EngineHost.Type(At(w[1]), string.Join(" ", w.Skip(2))); EngineHost.Frames(1); break;
+			case "key": EngineHost.Key(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frames(3); break;
+			case "hold": EngineHost.KeyDown(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frames(1); break;
+			case "release": EngineHost.KeyUp(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frames(1); break;
+			case "axis": EngineHost.SetAxis(w[1], float.Parse(w[2])); break;
+			case "frames": EngineHost.Frames(int.Parse(w[1])); break;
+			case "screen": break;
+			case "room":
+				var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "GameMode", "TDM" }, { "Password", w.Length > 4 ? w[4] : "" } };
+				if (w.Length > 5) props["Version"] = w[5];
+				PhotonServer.AddRoom(w[1], int.Parse(w[2]), int.Parse(w[3]), props);
+				break;
+			case "join": PhotonServer.AddPlayer(w[1]); EngineHost.Frames(5); break;
+			default: throw new ArgumentException("unknown command " + w[0]);
+		}
+	}
+
+	// Prints the whole screen, or what changed since the last print.
+	static List<string> Show(List<string> before, bool all)
+	{
+		var now = new List<string> { "scene: " + EngineHost.SceneName };
+		now.AddRange(EngineHost.Describe());
+		if (all) now.ForEach(l => Console.WriteLine("  " + l));
+		else
+		{
+			foreach (string l in before.Except(now)) Console.WriteLine("- " + l);
+			foreach (string l in now.Except(before)) Console.WriteLine("+ " + l);
+		}
+		return now;
+	}
+}

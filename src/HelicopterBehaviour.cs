@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HelicopterBehaviour : MonoBehaviour
+{
+    public void ExitVehicle()
+    {
+        VehicleDetector.instance.CurrentVehicle = null;
+        AmmoDisplay.instance.CurrentVehicle = null;
+    }
+}

@@ -1,0 +1,5 @@
+public enum SettingType
+{
+    RoundDuration,
+    MaxPlayers,
+}
