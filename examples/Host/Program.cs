@@ -41,7 +41,7 @@ public static class Program
 			case "frames": EngineHost.Frames(int.Parse(w[1])); break;
 			case "screen": break;
 			case "room":
-				var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "GameMode", "TDM" }, { "Password", w.Length > 4 ? w[4] : "" } };
+				var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "GameMode", "TDM" }, { "Password", w.Length > 4 && w[4] != "-" ? w[4] : "" } };
 				if (w.Length > 5) props["Version"] = w[5];
 				PhotonServer.AddRoom(w[1], int.Parse(w[2]), int.Parse(w[3]), props);
 				break;

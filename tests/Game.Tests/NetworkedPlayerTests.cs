@@ -1,0 +1,278 @@
+// gaps.md §3 on the Arena map: the networked player, its weapons and the bots, in a room entered as the lobby enters it.
+using System.Collections.Generic;
+using System.Linq;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+public abstract class ArenaPlay : Play
+{
+	protected GameObject Me;
+
+	// What the lobby keeps across scenes (Feedback, GameResources, Authentication, ConnectMenu), then a room with
+	// ConnectMenu.CreateRoom's properties; ConnectMenu.OnJoinedRoom loads the map and the interface spawns the player.
+	protected void Enter(string mode = "TDM", int bots = 0)
+	{
+		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "1.0");
+		Frames(1);
+		PhotonNetwork.player.name = "Tester";
+		var lobby = new GameObject("Lobby");
+		lobby.AddComponent<Canvas>();
+		Feedback feedback = lobby.AddComponent<Feedback>();
+		feedback.FeedbackObj = Kit.Obj("Popup", lobby.transform);
+		feedback.FeedbackText = Kit.Text("Text", feedback.FeedbackObj.transform);
+		feedback.m_loadingObject = Kit.Obj("Loading", lobby.transform);
+		GameResources res = lobby.AddComponent<GameResources>();
+		res.GameWeapons = Rigs.Guns.Select(n => new Weapon { Name = n, Icon = new Sprite { name = n } }).ToList();
+		res.ExpForKill = 1;
+		res.levelUpClip = new AudioClip();
+		res.KillSpreeClips = Enumerable.Range(0, 10).Select(i => new AudioClip()).ToArray();
+		lobby.AddComponent<Authentication>().MyAccount = new Account { username = "Tester", IsGuest = true };
+		ConnectMenu connect = lobby.AddComponent<ConnectMenu>();
+		connect.maxAi = bots;
+		connect.oldLoadout = new List<Weapon>();
+		Frames(1);
+		var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "RoundDuration", 10 }, { "GameMode", mode }, { "Password", "" }, { "Version", "1.0" } };
+		PhotonNetwork.CreateRoom("Arena: " + mode, new RoomOptions { maxPlayers = 8, customRoomProperties = props }, null);
+		Seconds(1.2f);
+		Frames(2);
+		Me = RoomMultiplayerMenu.instance.Player;
+	}
+
+	// Another player in the room with a body on the map.
+	protected GameObject Rival(Vector3 at, string team = "Mercenary")
+	{
+		PhotonPlayer p = PhotonServer.AddPlayer("Rival");
+		p.SetCustomProperties(new Hashtable { { "TeamName", team }, { "Kills", 0 }, { "Deaths", 0 }, { "level", 3 } });
+		GameObject body = PhotonServer.InstantiateFor(p, "PlayerMercenary", at, Quaternion.identity);
+		Frames(1);
+		return body;
+	}
+
+	protected WeaponManager Hands { get { return Me.GetComponentInChildren<WeaponManager>(); } }
+
+	protected static void Hold(KeyCode key, float seconds)
+	{
+		EngineHost.KeyDown(key);
+		Seconds(seconds);
+		EngineHost.KeyUp(key);
+		Frames(1);
+	}
+}
+
+public class FPScontrollerTests : ArenaPlay
+{
+	[Fact]
+	public void WalksThenRunsWhileForwardIsHeld()
+	{
+		Enter();
+		var motor = Me.GetComponent<FPScontroller>();
+		EngineHost.KeyDown(KeyCode.W);
+		Seconds(0.5f);
+		float z = Me.transform.position.z;
+		Seconds(0.4f);
+		Assert.True(motor.Walking && !motor.Running);
+		Assert.InRange(Me.transform.position.z - z, 2.2f, 2.6f);
+		Seconds(0.5f);
+		z = Me.transform.position.z;
+		Seconds(0.4f);
+		Assert.True(motor.Running);
+		Assert.InRange(Me.transform.position.z - z, 3.8f, 4.2f);
+	}
+
+	[Fact]
+	public void JumpsAndLands()
+	{
+		Enter();
+		float ground = Me.transform.position.y;
+		EngineHost.Key(KeyCode.Space);
+		Seconds(0.2f);
+		Assert.True(Me.transform.position.y > ground + 0.8f);
+		Seconds(1);
+		Assert.Equal(ground, Me.transform.position.y, 1);
+		Assert.True(Me.GetComponent<FPScontroller>().grounded);
+	}
+
+	[Fact]
+	public void CrouchTogglesAndSlowsDown()
+	{
+		Enter();
+		EngineHost.Key(KeyCode.C);
+		Assert.True(Me.GetComponent<FPScontroller>().crouch);
+		float z = Me.transform.position.z;
+		Hold(KeyCode.W, 1);
+		Assert.InRange(Me.transform.position.z - z, 2.5f, 3.2f);
+		EngineHost.Key(KeyCode.C);
+		Assert.False(Me.GetComponent<FPScontroller>().crouch);
+	}
+
+	[Fact]
+	public void PausesOnALadderAndResumesOffIt()
+	{
+		Enter();
+		Me.transform.position = new Vector3(30, 1, 30);
+		Frames(2);
+		Hold(KeyCode.W, 0.3f);
+		Assert.True(Me.transform.position.y > 2.5f);
+		Assert.Equal(30, Me.transform.position.z, 2);
+		EngineHost.Key(KeyCode.Space);
+		Seconds(2);
+		Assert.Equal(1, Me.transform.position.y, 1);
+		Hold(KeyCode.W, 0.5f);
+		Assert.True(Me.transform.position.z > 32);
+	}
+}
+
+public class WeaponManagerTests : ArenaPlay
+{
+	[Fact]
+	public void KeepsKnifeGrenadeAndTheLoadoutOnly()
+	{
+		Enter();
+		Assert.Equal(new[] { "Knife", "Grenade", "AK47", "M4A1", "Shotgun", "Sniper" }, Hands.allWeapons.Select(w => w.weaponName));
+		Assert.Equal("AK47", Hands.SelectedWeapon.weaponName);
+		Assert.Single(Hands.GetComponentsInChildren<WeaponScript>());
+	}
+
+	[Fact]
+	public void SlotButtonSwitchesWeapons()
+	{
+		Enter();
+		GameObject slots = RoomMultiplayerMenu.instance.weaponsAvailableGrid;
+		Assert.Equal(4, slots.transform.childCount);
+		EngineHost.Click(slots.transform.GetChild(2).gameObject);
+		Assert.False(Hands.canSwitch);
+		Frames(2);
+		Assert.True(Hands.canSwitch);
+		Assert.Equal("Shotgun", Hands.SelectedWeapon.weaponName);
+		Assert.Equal(new[] { Hands.SelectedWeapon }, Hands.GetComponentsInChildren<WeaponScript>());
+	}
+
+	[Fact]
+	public void GrenadeIsThrownAndHandsBack()
+	{
+		Enter();
+		WeaponScript nade = Hands.allWeapons[1];
+		EngineHost.Key(KeyCode.G);
+		Assert.True(Hands.UsingKnifeOrNade && nade.isStabbingOrThrowingNade);
+		Assert.Equal(2, nade.grenadeLauncher.ammoCount);
+		Assert.NotNull(Object.FindObjectOfType<Projectile>());
+		Seconds(1);
+		Assert.False(Hands.UsingKnifeOrNade || nade.isStabbingOrThrowingNade || nade.gameObject.activeSelf);
+		Assert.Equal("AK47", Hands.SelectedWeapon.weaponName);
+		Assert.True(Hands.SelectedWeapon.gameObject.activeSelf);
+	}
+}
+
+public class WeaponScriptTests : ArenaPlay
+{
+	[Fact]
+	public void FiresBulletsRunsDryAndReloadsFromAClip()
+	{
+		Enter();
+		WeaponScript gun = Hands.SelectedWeapon;
+		gun.machineGun.bulletsLeft = 2;
+		Hold(KeyCode.Mouse0, 0.3f);
+		Assert.Equal(2, Object.FindObjectsOfType<Bullet>().Length);
+		Assert.True(gun.noBullets && gun.isReload);
+		Seconds(2);
+		Assert.False(gun.isReload);
+		Assert.Equal(30, gun.machineGun.bulletsLeft);
+		Assert.Equal(3, gun.machineGun.clips);
+	}
+
+	[Fact]
+	public void RKeyReloadsAPartlyEmptyMagazine()
+	{
+		Enter();
+		WeaponScript gun = Hands.SelectedWeapon;
+		Hold(KeyCode.Mouse0, 0.05f);
+		Assert.Equal(29, gun.machineGun.bulletsLeft);
+		EngineHost.Key(KeyCode.R);
+		Assert.True(gun.isReload);
+		Seconds(2);
+		Assert.Equal(30, gun.machineGun.bulletsLeft);
+	}
+}
+
+public class PlayerDamageTests : ArenaPlay
+{
+	[Fact]
+	public void DeathCountsRemovesThePlayerAndBringsBackTheRoomCamera()
+	{
+		Enter();
+		GameObject me = Me;
+		Me.transform.position = new Vector3(150, 1, 0);
+		Seconds(2);
+		Assert.True(me == null);
+		Assert.Equal(1, (int)PhotonNetwork.player.customProperties["Deaths"]);
+		Assert.Equal(1, Authentication.instance.MyAccount.deaths);
+		Assert.Equal("You died", TextAt("Canvas/Death"));
+		Assert.True(RoomMultiplayerMenu.instance.roomCamera.activeSelf);
+		Assert.DoesNotContain(me, WaveHumanSpectatorManager.instance.players);
+	}
+
+	[Fact]
+	public void KillByMyBulletsCreditsMe()
+	{
+		Enter();
+		Me.transform.rotation = Quaternion.identity;
+		GameObject victim = Rival(Me.transform.position + new Vector3(0, 0, 6));
+		Seconds(3);
+		Hold(KeyCode.Mouse0, 0.5f);
+		Assert.True(victim.GetComponent<PlayerDamage>().currentHp <= 0);
+		// The victim's own client decides its death and tells everyone who killed it.
+		PhotonServer.RPC(victim.GetPhotonView().owner, victim.GetPhotonView(), "Died", PhotonNetwork.player.ID);
+		Frames(1);
+		Assert.Equal(1, (int)PhotonNetwork.player.customProperties["Kills"]);
+		Assert.Equal(1, Authentication.instance.MyAccount.experience);
+		Assert.Equal(1, (int)PhotonNetwork.room.customProperties["Team1Score"]);
+		Assert.Equal(0, (int)PhotonNetwork.room.customProperties["Team2Score"]);
+	}
+}
+
+public class PlayerNetworkControllerTests : ArenaPlay
+{
+	[Fact]
+	public void TakesTheOwnersTeamAndReportsTheSpawn()
+	{
+		Enter();
+		Assert.Equal("SWAT", Me.GetComponent<PlayerNetworkController>().playerTeam);
+		Assert.Contains(Me, WaveHumanSpectatorManager.instance.players);
+		EngineHost.Key(KeyCode.Tab);
+		Click("Canvas/Menu/ChangeTeam");
+		Assert.Equal("Mercenary", Me.GetComponent<PlayerNetworkController>().playerTeam);
+	}
+
+	[Fact]
+	public void RemotePlayerGetsANameplateAndNoInputOrCamera()
+	{
+		Enter();
+		GameObject rival = Rival(new Vector3(0, 1, 10));
+		Frames(1);
+		Assert.Equal("Mercenary", rival.GetComponent<PlayerNetworkController>().playerTeam);
+		Assert.False(rival.GetComponent<FPSinput>().enabled);
+		Assert.Null(rival.GetComponentInChildren<Camera>());
+		Assert.Equal("Rival", Object.FindObjectOfType<NameplateBehaviour>().GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Contains(rival, WaveHumanSpectatorManager.instance.players);
+	}
+}
+
+public class MultiplayerAiTests : ArenaPlay
+{
+	[Fact]
+	public void BotShotToZeroDiesLeavesTheListsAndLeavesARagdoll()
+	{
+		Enter(bots: 1);
+		Me.transform.rotation = Quaternion.identity;
+		GameObject bot = MultiplayerWaveManager.instance.aiAlive.Single();
+		Assert.Contains(bot, WaveZombieSpectatorManager.instance.players);
+		bot.transform.position = Me.transform.position + new Vector3(0, 0, 8);
+		Hold(KeyCode.Mouse0, 0.4f);
+		Assert.True(bot == null);
+		Assert.DoesNotContain(bot, MultiplayerWaveManager.instance.aiAlive);
+		Assert.DoesNotContain(bot, WaveZombieSpectatorManager.instance.players);
+		Assert.NotNull(Object.FindObjectOfType<RagdollController>());
+		Assert.Equal(1, (int)PhotonNetwork.player.customProperties["Kills"]);
+	}
+}
