@@ -89,7 +89,7 @@ public class LobbyInterface : MonoBehaviour {
 
 		for(int i = 0; i < RankingScrollRectContent.childCount; i++) {
 			RankingPlayerSpot rps = RankingScrollRectContent.GetChild(i).GetComponent<RankingPlayerSpot>();
-			rps.account.PositionInRanking = i;
+			rps.account.PositionInRanking = i + 1 + accounts.Length - RankingScrollRectContent.childCount;
 			rps.Rank.text = "" + rps.account.PositionInRanking;
 		}
 	}

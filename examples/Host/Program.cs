@@ -40,14 +40,18 @@ public static class Program
 			case "axis": EngineHost.SetAxis(w[1], float.Parse(w[2])); break;
 			case "frames": EngineHost.Frames(int.Parse(w[1])); break;
 			case "screen": break;
-			case "room":
-				var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "GameMode", "TDM" }, { "Password", w.Length > 4 && w[4] != "-" ? w[4] : "" } };
-				if (w.Length > 5) props["Version"] = w[5];
-				PhotonServer.AddRoom(w[1], int.Parse(w[2]), int.Parse(w[3]), props);
-				break;
+			case "room": Room(w[1].Replace('_', ' '), int.Parse(w[2]), int.Parse(w[3]), w.Length > 4 && w[4] != "-" ? w[4] : "", w.Length > 5 ? w[5] : "1"); break;
 			case "join": PhotonServer.AddPlayer(w[1]); EngineHost.Frames(5); break;
 			default: throw new ArgumentException("unknown command " + w[0]);
 		}
+	}
+
+	// Another player's room in the lobby, with what ConnectMenu.CreateRoom and then its master (RoomMultiplayerMenu.Awake) put in it.
+	public static void Room(string name, int players, int max, string password = "", string version = "1")
+	{
+		PhotonServer.AddRoom(name, players, max, new Hashtable { { "MapName", Boot.MultiplayerMap }, { "RoundDuration", 15 }, { "GameMode", "TDM" },
+			{ "Password", password }, { "Version", version }, { "RefTime", (float)PhotonNetwork.time }, { "Team1Score", 0 }, { "Team2Score", 0 } });
+		EngineHost.Frames(1);
 	}
 
 	// Prints the whole screen, or what changed since the last print.

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -33,11 +35,13 @@ namespace SignInServer
         public static string Url { get; private set; }
         public static int Port { get; private set; }
 
-        /// <summary>Starts on a free port of 127.0.0.1 with no accounts; returns the base URL.</summary>
+        /// <summary>Starts on a free port of 127.0.0.1 with one old account; returns the base URL.</summary>
         public static string Start()
         {
             if (app != null) return Url;
-            accs = new List<Acc>();
+            // One account from before sign-up asked for an e-mail (veteran / veteran): logging in with it offers the e-mail popup.
+            accs = new List<Acc> { new Acc { Name = "veteran", Hash = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes("veteran"))),
+                Token = Guid.NewGuid().ToString("N"), Level = 2, Kills = 12, Deaths = 7, Played = 3, Won = 2, Lost = 1 } };
             var b = WebApplication.CreateSlimBuilder();
             b.Logging.ClearProviders();
             b.Services.AddSingleton<IHostLifetime, Life>();

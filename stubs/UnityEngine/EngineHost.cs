@@ -49,7 +49,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in live.ToArray()) go.destroyed = true;
+			foreach (GameObject go in live.ToArray()) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			live.Clear(); routines.Clear(); invokes.Clear(); doomed.Clear(); nextFrame.Clear();
 			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear();
 			time = realtime = 0; frame = 0; activeScene = ""; pendingScene = null; deferred = null;

@@ -184,7 +184,8 @@ namespace UnityEngine
 				near = Math.Max(near, Math.Min(t1, t2));
 				far = Math.Min(far, Math.Max(t1, t2));
 			}
-			if (far < Math.Max(near, 0)) return false;
+			// As in Unity, a ray that starts inside a collider does not hit it.
+			if (far < Math.Max(near, 0) || near < 0) return false;
 			distance = Math.Max(near, 0);
 			return true;
 		}

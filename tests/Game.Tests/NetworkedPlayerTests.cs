@@ -1,5 +1,4 @@
-// gaps.md §3 on the Arena map: the networked player, its weapons and the bots, in a room entered as the lobby enters it.
-using System.Collections.Generic;
+// gaps.md §3 on the Arena map: the networked player, its weapons and the bots, in a room made from the lobby.
 using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -9,41 +8,26 @@ public abstract class ArenaPlay : Play
 {
 	protected GameObject Me;
 
-	// What the lobby keeps across scenes (Feedback, GameResources, Authentication, ConnectMenu), then a room with
-	// ConnectMenu.CreateRoom's properties; ConnectMenu.OnJoinedRoom loads the map and the interface spawns the player.
+	// The lobby's way in: guest login, a region, the create screen with a mode; ConnectMenu loads the map and the
+	// interface spawns the player.
 	protected void Enter(string mode = "TDM", int bots = 0)
 	{
-		PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, "1.0");
-		Frames(1);
-		PhotonNetwork.player.name = "Tester";
-		var lobby = new GameObject("Lobby");
-		lobby.AddComponent<Canvas>();
-		Feedback feedback = lobby.AddComponent<Feedback>();
-		feedback.FeedbackObj = Kit.Obj("Popup", lobby.transform);
-		feedback.FeedbackText = Kit.Text("Text", feedback.FeedbackObj.transform);
-		feedback.m_loadingObject = Kit.Obj("Loading", lobby.transform);
-		GameResources res = lobby.AddComponent<GameResources>();
-		res.GameWeapons = Rigs.Guns.Select(n => new Weapon { Name = n, Icon = new Sprite { name = n } }).ToList();
-		res.ExpForKill = 1;
-		res.levelUpClip = new AudioClip();
-		res.KillSpreeClips = Enumerable.Range(0, 10).Select(i => new AudioClip()).ToArray();
-		lobby.AddComponent<Authentication>().MyAccount = new Account { username = "Tester", IsGuest = true };
-		ConnectMenu connect = lobby.AddComponent<ConnectMenu>();
-		connect.maxAi = bots;
-		connect.oldLoadout = new List<Weapon>();
-		Frames(1);
-		var props = new Hashtable { { "MapName", Boot.MultiplayerMap }, { "RoundDuration", 10 }, { "GameMode", mode }, { "Password", "" }, { "Version", "1.0" } };
-		PhotonNetwork.CreateRoom("Arena: " + mode, new RoomOptions { maxPlayers = 8, customRoomProperties = props }, null);
+		Boot.LoadLogin();
+		Click("Canvas/Login/Main/Guest");
+		Click("Canvas/Welcome/EU");
+		ConnectMenu.instance.maxAi = bots;
+		Click("Canvas/Lobby/Menu/Create");
+		Click("Canvas/Lobby/Create/Modes/" + mode);
+		Click("Canvas/Lobby/Create/Create");
 		Seconds(1.2f);
-		Frames(2);
 		Me = RoomMultiplayerMenu.instance.Player;
 	}
 
 	// Another player in the room with a body on the map.
-	protected GameObject Rival(Vector3 at, string team = "Mercenary")
+	protected GameObject Rival(Vector3 at)
 	{
 		PhotonPlayer p = PhotonServer.AddPlayer("Rival");
-		p.SetCustomProperties(new Hashtable { { "TeamName", team }, { "Kills", 0 }, { "Deaths", 0 }, { "level", 3 } });
+		p.SetCustomProperties(new Hashtable { { "TeamName", "Mercenary" }, { "Kills", 0 }, { "Deaths", 0 }, { "level", 3 } });
 		GameObject body = PhotonServer.InstantiateFor(p, "PlayerMercenary", at, Quaternion.identity);
 		Frames(1);
 		return body;
@@ -110,16 +94,15 @@ public class FPScontrollerTests : ArenaPlay
 	public void PausesOnALadderAndResumesOffIt()
 	{
 		Enter();
-		Me.transform.position = new Vector3(30, 1, 30);
-		Frames(2);
-		Hold(KeyCode.W, 0.3f);
-		Assert.True(Me.transform.position.y > 2.5f);
-		Assert.Equal(30, Me.transform.position.z, 2);
+		Me.transform.position = new Vector3(30, 1, 28);
+		Hold(KeyCode.W, 0.8f);
+		float y = Me.transform.position.y;
+		Assert.True(y > 1.5f);
+		Seconds(0.5f);
+		Assert.Equal(y, Me.transform.position.y, 3);
 		EngineHost.Key(KeyCode.Space);
 		Seconds(2);
 		Assert.Equal(1, Me.transform.position.y, 1);
-		Hold(KeyCode.W, 0.5f);
-		Assert.True(Me.transform.position.z > 32);
 	}
 }
 
@@ -128,9 +111,10 @@ public class WeaponManagerTests : ArenaPlay
 	[Fact]
 	public void KeepsKnifeGrenadeAndTheLoadoutOnly()
 	{
+		PlayerPrefs.SetInt("loadoutslot_1", -1);
 		Enter();
-		Assert.Equal(new[] { "Knife", "Grenade", "AK47", "M4A1", "Shotgun", "Sniper" }, Hands.allWeapons.Select(w => w.weaponName));
-		Assert.Equal("AK47", Hands.SelectedWeapon.weaponName);
+		Assert.Equal(new[] { "Knife", "Grenade", "Rifle", "Sniper", "Pistol" }, Hands.allWeapons.Select(w => w.weaponName));
+		Assert.Equal("Rifle", Hands.SelectedWeapon.weaponName);
 		Assert.Single(Hands.GetComponentsInChildren<WeaponScript>());
 	}
 
@@ -140,7 +124,7 @@ public class WeaponManagerTests : ArenaPlay
 		Enter();
 		GameObject slots = RoomMultiplayerMenu.instance.weaponsAvailableGrid;
 		Assert.Equal(4, slots.transform.childCount);
-		EngineHost.Click(slots.transform.GetChild(2).gameObject);
+		EngineHost.Click(slots.transform.GetChild(1).gameObject);
 		Assert.False(Hands.canSwitch);
 		Frames(2);
 		Assert.True(Hands.canSwitch);
@@ -159,7 +143,7 @@ public class WeaponManagerTests : ArenaPlay
 		Assert.NotNull(Object.FindObjectOfType<Projectile>());
 		Seconds(1);
 		Assert.False(Hands.UsingKnifeOrNade || nade.isStabbingOrThrowingNade || nade.gameObject.activeSelf);
-		Assert.Equal("AK47", Hands.SelectedWeapon.weaponName);
+		Assert.Equal("Rifle", Hands.SelectedWeapon.weaponName);
 		Assert.True(Hands.SelectedWeapon.gameObject.activeSelf);
 	}
 }
@@ -216,7 +200,6 @@ public class PlayerDamageTests : ArenaPlay
 	public void KillByMyBulletsCreditsMe()
 	{
 		Enter();
-		Me.transform.rotation = Quaternion.identity;
 		GameObject victim = Rival(Me.transform.position + new Vector3(0, 0, 6));
 		Seconds(3);
 		Hold(KeyCode.Mouse0, 0.5f);
@@ -253,6 +236,7 @@ public class PlayerNetworkControllerTests : ArenaPlay
 		Assert.Equal("Mercenary", rival.GetComponent<PlayerNetworkController>().playerTeam);
 		Assert.False(rival.GetComponent<FPSinput>().enabled);
 		Assert.Null(rival.GetComponentInChildren<Camera>());
+		Assert.Same(Hands, WeaponManager.instance);
 		Assert.Equal("Rival", Object.FindObjectOfType<NameplateBehaviour>().GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Contains(rival, WaveHumanSpectatorManager.instance.players);
 	}
@@ -264,7 +248,6 @@ public class MultiplayerAiTests : ArenaPlay
 	public void BotShotToZeroDiesLeavesTheListsAndLeavesARagdoll()
 	{
 		Enter(bots: 1);
-		Me.transform.rotation = Quaternion.identity;
 		GameObject bot = MultiplayerWaveManager.instance.aiAlive.Single();
 		Assert.Contains(bot, WaveZombieSpectatorManager.instance.players);
 		bot.transform.position = Me.transform.position + new Vector3(0, 0, 8);

@@ -135,6 +135,7 @@ public static partial class Scenes
 		Transform user = Kit.Ui("User", l).transform;
 		lobby.PlayerNameField = Kit.Field("Name", user);
 		Kit.Button("SetName", user, "Set name", () => lobby.SetCustomPlayerName(lobby.PlayerNameField));
+		Kit.Button("Push", user, "Save progress", () => Authentication.instance.PushProgress());
 		lobby.ExperienceBar = Kit.Ui("Experience", user).AddComponent<Slider>();
 		lobby.Level = Kit.Text("Level", user);
 		lobby.Rank = Kit.Text("Rank", user);
@@ -150,6 +151,8 @@ public static partial class Scenes
 		stats.GamesLost = Kit.Text("Lost", stats.transform);
 
 		lobby.Loadout = Page("Loadout", l, "Loadout: the guns you carry into a match.");
+		for (int i = 0; i < Guns.Length; i++)
+			Kit.Text(Guns[i], lobby.Loadout.transform).gameObject.AddComponent<LoadoutSlot>().index = i;
 		lobby.Create = Page("Create", l, "Create a match");
 		Transform cr = lobby.Create.transform;
 		lobby.MatchName = Kit.Field("Name", cr);
@@ -275,6 +278,7 @@ public static partial class Prefabs
 			ClickMessage click = join.AddComponent<ClickMessage>();
 			click.target = root;
 			click.method = "JoinMatch";
+			root.AddComponent<RoomRow>();
 		});
 		NewsItem = EngineHost.Prefab("NewsItem", root =>
 		{
@@ -291,4 +295,28 @@ public class ClickMessage : MonoBehaviour, IPointerClickHandler
 	public string method;
 
 	public void OnPointerClick(PointerEventData data) { target.SendMessage(method); }
+}
+
+// A gun on the loadout screen (that screen's script is not in src/): a click takes it out of ConnectMenu's loadout or puts it
+// back, and saves that as ConnectMenu.Start reads it on the next start (loadoutslot_i: -1 for a gun left out).
+public class LoadoutSlot : MonoBehaviour, IPointerClickHandler
+{
+	public int index;
+
+	Weapon Gun { get { return GameResources.instance.GameWeapons[index]; } }
+
+	void Update() { GetComponent<Text>().text = Gun.Name + (ConnectMenu.instance.Loadout.Contains(Gun) ? ": in the loadout" : ": left out"); }
+
+	public void OnPointerClick(PointerEventData data)
+	{
+		bool had = ConnectMenu.instance.Loadout.Remove(Gun);
+		if (!had) ConnectMenu.instance.Loadout.Add(Gun);
+		PlayerPrefs.SetInt("loadoutslot_" + index, had ? -1 : index);
+	}
+}
+
+// Names a room row after its room ('_' for a space), so that the host's paths tell the rows apart.
+public class RoomRow : MonoBehaviour
+{
+	void LateUpdate() { name = GetComponent<MatchSpot>().room.name.Replace(' ', '_'); }
 }

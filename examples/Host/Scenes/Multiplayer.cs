@@ -7,9 +7,6 @@ using UnityEngine.UI;
 
 public static class Rigs
 {
-	// The guns on every player; WeaponManager keeps those named in the loadout (GameResources.GameWeapons names).
-	public static readonly string[] Guns = { "AK47", "M4A1", "Shotgun", "Sniper", "Pistol" };
-
 	// Fills root with a first-person player: networked (PhotonView, PlayerDamage, body with hit boxes) or offline (SinglePlayerDamage).
 	public static GameObject Player(GameObject root, bool networked)
 	{
@@ -41,7 +38,7 @@ public static class Rigs
 		hands.AddComponent<WeaponCrosshair>().crosshair = crosshair;
 		wm.allWeapons.Add(Gun(hands.transform, "Knife", WeaponScript.gunType.KNIFE, "Stab"));
 		wm.allWeapons.Add(Gun(hands.transform, "Grenade", WeaponScript.gunType.GRENADE_LAUNCHER, "Projectile"));
-		foreach (string g in Guns) wm.allWeapons.Add(Gun(hands.transform, g, g == "Shotgun" ? WeaponScript.gunType.SHOTGUN : WeaponScript.gunType.MACHINE_GUN, "Bullet"));
+		foreach (string g in Scenes.Guns) wm.allWeapons.Add(Gun(hands.transform, g, g == "Shotgun" ? WeaponScript.gunType.SHOTGUN : WeaponScript.gunType.MACHINE_GUN, "Bullet"));
 		if (!networked)
 		{
 			root.AddComponent<SinglePlayerDamage>().hitMarker = marker;
@@ -66,8 +63,8 @@ public static class Rigs
 		ca.twoHandedWeapons = wm.allWeapons.Skip(2).ToList();
 		ca.knivesNades = wm.allWeapons.Take(2).ToList();
 		// Hit boxes stand a little outside the controller, so rays and kill zones meet them first; AI bullets hurt the "Capsule".
-		HitBox(body.transform, "Head", new Vector3(0, 0.7f, 0), new Vector3(1.1f, 0.6f, 1.1f), damage, 30);
-		HitBox(body.transform, "Chest", new Vector3(0, -0.3f, 0), new Vector3(1.1f, 1.5f, 1.1f), damage, 0).tag = "Capsule";
+		HitArea(body.transform, "Head", new Vector3(0, 0.7f, 0), new Vector3(1.1f, 0.6f, 1.1f), damage, 30);
+		HitArea(body.transform, "Chest", new Vector3(0, -0.3f, 0), new Vector3(1.1f, 1.5f, 1.1f), damage, 0).tag = "Capsule";
 		WeaponSync sync = Kit.Obj<WeaponSync>("ThirdPersonGun", body.transform);
 		sync.bullet = Resources.Load<GameObject>("Bullet");
 		sync.firePoint = Kit.Obj("FirePoint", sync.transform).transform;
@@ -75,7 +72,7 @@ public static class Rigs
 		return root;
 	}
 
-	static GameObject HitBox(Transform body, string name, Vector3 center, Vector3 size, PlayerDamage damage, float extra)
+	static GameObject HitArea(Transform body, string name, Vector3 center, Vector3 size, PlayerDamage damage, float extra)
 	{
 		BoxCollider box = Kit.Obj<BoxCollider>(name, body);
 		box.center = center;
@@ -108,6 +105,71 @@ public static class Rigs
 		w.Aim.aimPosition = new Vector3(-0.2f, 0.1f, 0);
 		if (type == WeaponScript.gunType.SHOTGUN) w.fireRate = 0.8f;
 		return w;
+	}
+
+	internal static TextureGroup Skin(string n)
+	{
+		return new TextureGroup { head = new Texture2D { name = n + "-head" }, body = new Texture2D { name = n + "-body" }, hands = new Texture2D { name = n + "-hands" }, legs = new Texture2D { name = n + "-legs" } };
+	}
+
+	internal static GameObject Ragdoll(GameObject r)
+	{
+		r.AddComponent<PhotonView>();
+		r.AddComponent<RagdollController>();
+		return r;
+	}
+
+	internal static GameObject Bot(GameObject b, string ragdoll, bool gunner)
+	{
+		b.AddComponent<PhotonView>();
+		b.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+		NavMeshAgent agent = b.AddComponent<NavMeshAgent>();
+		agent.speed = 3;
+		agent.stoppingDistance = gunner ? 12 : 1.5f;
+		MultiplayerAi ai = b.AddComponent<MultiplayerAi>();
+		ai.ragdoll = Resources.Load<GameObject>(ragdoll);
+		ai.usesGuns = gunner;
+		BoxCollider head = Kit.Obj<BoxCollider>("Bone.003", b.transform);
+		head.center = new Vector3(0, 0.75f, 0);
+		head.size = new Vector3(1.1f, 0.5f, 1.1f);
+		if (gunner)
+		{
+			WeaponSync gun = Kit.Obj<WeaponSync>("Gun", b.transform);
+			gun.bullet = Resources.Load<GameObject>("Bullet");
+			gun.firePoint = Kit.Obj("FirePoint", gun.transform).transform;
+			gun.firePoint.localPosition = new Vector3(0, 0.3f, 0.8f);
+		}
+		return b;
+	}
+
+	// The six skinned meshes of a zombie or its ragdoll, and the skins to pick from.
+	internal static void Skinned(ZombieRagdollTexturizer t, TextureGroup[] skins, GameObject root)
+	{
+		SkinnedMeshRenderer M(string n) { return Kit.Obj<SkinnedMeshRenderer>(n, root.transform); }
+		t.possibleTextures = skins;
+		t.headMesh = M("Head");
+		t.bodyMesh = M("Body");
+		t.hand01Mesh = M("Hand01");
+		t.hand02Mesh = M("Hand02");
+		t.leg01Mesh = M("Leg01");
+		t.leg02Mesh = M("Leg02");
+	}
+
+	internal static GameObject Prop(string name, Vector3 at)
+	{
+		BoxCollider box = Kit.Obj<BoxCollider>(name);
+		box.transform.position = at;
+		return box.gameObject;
+	}
+
+	internal static MenuButton MenuAction(Transform parent, string name, string label, ButtonAction action)
+	{
+		GameObject go = Kit.Image(name, parent).gameObject;
+		Kit.Text("Label", go.transform, label);
+		MenuButton b = go.AddComponent<MenuButton>();
+		b.action = action;
+		b.kind = "ingame";
+		return b;
 	}
 }
 
@@ -175,13 +237,13 @@ public static partial class Scenes
 
 		ui.Menu = Kit.Ui("Menu", c);
 		Transform m = ui.Menu.transform;
-		Action(m, "Resume", "Resume", ButtonAction.IngameResume);
-		Action(m, "ChangeTeam", "Change team", ButtonAction.IngameChangeTeam);
-		Action(m, "Settings", "Settings", ButtonAction.IngameSettings);
-		Action(m, "Leave", "Leave room", ButtonAction.IngameDisconnect);
-		Action(m, "JoinSWAT", "Join SWAT", ButtonAction.JoinTeam).gameObject.AddComponent<TeamPicker>().TeamID = 0;
-		Action(m, "JoinMercenary", "Join Mercenary", ButtonAction.JoinTeam).gameObject.AddComponent<TeamPicker>().TeamID = 1;
-		MenuButton join = Action(m, "Join", "Join", ButtonAction.JoinTeam);
+		Rigs.MenuAction(m, "Resume", "Resume", ButtonAction.IngameResume);
+		Rigs.MenuAction(m, "ChangeTeam", "Change team", ButtonAction.IngameChangeTeam);
+		Rigs.MenuAction(m, "Settings", "Settings", ButtonAction.IngameSettings);
+		Rigs.MenuAction(m, "Leave", "Leave room", ButtonAction.IngameDisconnect);
+		Rigs.MenuAction(m, "JoinSWAT", "Join SWAT", ButtonAction.JoinTeam).gameObject.AddComponent<TeamPicker>().TeamID = 0;
+		Rigs.MenuAction(m, "JoinMercenary", "Join Mercenary", ButtonAction.JoinTeam).gameObject.AddComponent<TeamPicker>().TeamID = 1;
+		MenuButton join = Rigs.MenuAction(m, "Join", "Join", ButtonAction.JoinTeam);
 		join.gameObject.AddComponent<TeamPicker>();
 		ui.ffaJoinButtonText = join.GetComponentInChildren<Text>();
 
@@ -202,7 +264,7 @@ public static partial class Scenes
 		ui.Sensitivity = Kit.Ui("Sensitivity", ui.Settings.transform).AddComponent<Slider>();
 		ui.Sensitivity.minValue = 0.1f;
 		ui.Sensitivity.maxValue = 5.1f;
-		Action(ui.Settings.transform, "Back", "Back", ButtonAction.IngameResume);
+		Rigs.MenuAction(ui.Settings.transform, "Back", "Back", ButtonAction.IngameResume);
 
 		ui.WinScreen = Kit.Ui("WinScreen", c, false);
 		Transform w = ui.WinScreen.transform;
@@ -298,7 +360,7 @@ public static partial class Scenes
 		rmm.waveMultiplayerLoseSound = Sound("wave-lose");
 		rmm.team_1 = new RoomMultiplayerMenu.AllTeams { teamName = "SWAT", spawnPoints = Points("SpawnSWAT", new Vector3(-20, 1, 0), new Vector3(-20, 1, 6)) };
 		rmm.team_2 = new RoomMultiplayerMenu.AllTeams { teamName = "Mercenary", spawnPoints = Points("SpawnMercenary", new Vector3(20, 1, 0), new Vector3(20, 1, 6)) };
-		rmm.aiPool = new List<GameObject> { P("Zombie"), P("Soldier") };
+		rmm.aiPool = new List<GameObject> { P("BotZombie"), P("BotSoldier") };
 		rmm.aiSpawnPoints = Points("BotSpawns", new Vector3(0, 1, 40), new Vector3(0, 1, -40));
 		rmm.WaveZombiesSpawnPoints = Points("SurvivorSpawns", new Vector3(-5, 1, -10), new Vector3(5, 1, -10));
 		waves.waveSpawnPoints = Points("WaveSpawns", new Vector3(-30, 1, 40), new Vector3(30, 1, 40), new Vector3(0, 1, 50));
@@ -309,21 +371,25 @@ public static partial class Scenes
 		waves.endWaveSound = Sound("wave-end");
 		waves.zombieWaves = new List<Wave>
 		{
-			new Wave("Wave 1: they come", new List<WaveAi> { new WaveAi(P("Zombie"), 3) }, Sound("wave1"), new List<Transform>()),
-			new Wave("Wave 2: more of them", new List<WaveAi> { new WaveAi(P("Zombie"), 5) }, Sound("wave2"), new List<Transform>())
+			new Wave("Wave 1: they come", new List<WaveAi> { new WaveAi(P("BotZombie"), 3) }, Sound("wave1"), new List<Transform>()),
+			new Wave("Wave 2: more of them", new List<WaveAi> { new WaveAi(P("BotZombie"), 5) }, Sound("wave2"), new List<Transform>())
 		};
 		GameObject spectators = Kit.Obj("Spectators");
 		spectators.AddComponent<WaveHumanSpectatorManager>().HUD = hud;
 		spectators.AddComponent<WaveZombieSpectatorManager>().HUD = hud;
 
-		// The map's props: a ladder, a kill zone under the floor, and objects that show by game mode.
+		// The map's props: a ladder (a thin trigger before its rungs, which LadderPlayer must face), a kill zone under the
+		// floor, and objects that show by game mode.
 		BoxCollider ladder = Kit.Obj<BoxCollider>("Ladder");
 		ladder.isTrigger = true;
-		ladder.size = new Vector3(1, 4, 1);
-		ladder.transform.position = new Vector3(30, 2, 30);
+		ladder.size = new Vector3(1, 4, 0.4f);
+		ladder.transform.position = new Vector3(30, 2, 30.8f);
 		Ladder l = ladder.gameObject.AddComponent<Ladder>();
-		l.ladderBottom = At("Bottom", ladder.transform, new Vector3(30, 0, 30)).gameObject;
-		l.ladderTop = At("Top", ladder.transform, new Vector3(30, 4, 30)).gameObject;
+		l.ladderBottom = At("Bottom", ladder.transform, new Vector3(30, 0, 31)).gameObject;
+		l.ladderTop = At("Top", ladder.transform, new Vector3(30, 4, 31)).gameObject;
+		BoxCollider rungs = Kit.Obj<BoxCollider>("Rungs", ladder.transform);
+		rungs.size = new Vector3(1, 4, 0.4f);
+		rungs.transform.position = new Vector3(30, 2, 31.2f);
 		BoxCollider kill = Kit.Obj<BoxCollider>("KillZone");
 		kill.size = new Vector3(400, 10, 400);
 		kill.transform.position = new Vector3(0, -20, 0);
@@ -334,31 +400,14 @@ public static partial class Scenes
 		GameObject crates = Kit.Obj("Crates");
 		crates.AddComponent<EnableRandomChild>();
 		for (int i = 0; i < 3; i++) Kit.Obj<BoxCollider>("Crate" + i, At("Spot" + i, crates.transform, new Vector3(60 + 4 * i, 0.5f, 60))).gameObject.SetActive(false);
-		Prop("Barricades", new Vector3(-60, 1, 60)).AddComponent<DisableIfNotSurvival>();
-		Prop("TeamWalls", new Vector3(-60, 1, -60)).AddComponent<DisableIfNotTDMOrDM>();
-		Prop("Sandbags", new Vector3(60, 1, -60)).AddComponent<DisableAsTDMAndDM>();
-		Prop("WaveSign", new Vector3(-70, 1, 0)).AddComponent<DisableIfNotGameMode>();
-		Prop("TeamFlags", new Vector3(70, 1, 0)).AddComponent<DisableIfGame>().gameMode = "DM";
+		Rigs.Prop("Barricades", new Vector3(-60, 1, 60)).AddComponent<DisableIfNotSurvival>();
+		Rigs.Prop("TeamWalls", new Vector3(-60, 1, -60)).AddComponent<DisableIfNotTDMOrDM>();
+		Rigs.Prop("Sandbags", new Vector3(60, 1, -60)).AddComponent<DisableAsTDMAndDM>();
+		Rigs.Prop("WaveSign", new Vector3(-70, 1, 0)).AddComponent<DisableIfNotGameMode>();
+		Rigs.Prop("TeamFlags", new Vector3(70, 1, 0)).AddComponent<DisableIfGame>().gameMode = "DM";
 		MultiplayerObjectMover mover = Kit.Obj<MultiplayerObjectMover>("SupplyDrop");
-		mover.obj = Prop("SupplyCrate", new Vector3(0, 1, 70));
+		mover.obj = Rigs.Prop("SupplyCrate", new Vector3(0, 1, 70));
 		mover.spawns = Points("SupplySpots", new Vector3(0, 1, 70), new Vector3(-40, 1, 70));
-	}
-
-	static GameObject Prop(string name, Vector3 at)
-	{
-		BoxCollider box = Kit.Obj<BoxCollider>(name);
-		box.transform.position = at;
-		return box.gameObject;
-	}
-
-	static MenuButton Action(Transform parent, string name, string label, ButtonAction action)
-	{
-		GameObject go = Kit.Image(name, parent).gameObject;
-		Kit.Text("Label", go.transform, label);
-		MenuButton b = go.AddComponent<MenuButton>();
-		b.action = action;
-		b.kind = "ingame";
-		return b;
 	}
 }
 
@@ -418,60 +467,12 @@ public static partial class Prefabs
 			t.AddComponent<RectTransform>().sizeDelta = new Vector2(400, 30);
 			t.AddComponent<Text>();
 		});
-		TextureGroup[] skins = { Skin("green"), Skin("grey") };
-		EngineHost.Prefab("ZombieRagdoll", r => Skinned(r.AddComponent<ZombieRagdollTexturizer>(), skins, Ragdoll(r)));
-		EngineHost.Prefab("SoldierRagdoll", r => Ragdoll(r));
-		EngineHost.Prefab("Zombie", z => Skinned(z.AddComponent<randomTexture>(), skins, Bot(z, "ZombieRagdoll", false)));
-		EngineHost.Prefab("Soldier", s => Bot(s, "SoldierRagdoll", true));
+		TextureGroup[] skins = { Rigs.Skin("green"), Rigs.Skin("grey") };
+		EngineHost.Prefab("BotZombieRagdoll", r => Rigs.Skinned(r.AddComponent<ZombieRagdollTexturizer>(), skins, Rigs.Ragdoll(r)));
+		EngineHost.Prefab("BotSoldierRagdoll", r => Rigs.Ragdoll(r));
+		EngineHost.Prefab("BotZombie", z => Rigs.Skinned(z.AddComponent<randomTexture>(), skins, Rigs.Bot(z, "BotZombieRagdoll", false)));
+		EngineHost.Prefab("BotSoldier", s => Rigs.Bot(s, "BotSoldierRagdoll", true));
 		EngineHost.Prefab("PlayerSwat", p => Rigs.Player(p, true));
 		EngineHost.Prefab("PlayerMercenary", p => Rigs.Player(p, true));
-	}
-
-	static TextureGroup Skin(string n)
-	{
-		return new TextureGroup { head = new Texture2D { name = n + "-head" }, body = new Texture2D { name = n + "-body" }, hands = new Texture2D { name = n + "-hands" }, legs = new Texture2D { name = n + "-legs" } };
-	}
-
-	static GameObject Ragdoll(GameObject r)
-	{
-		r.AddComponent<PhotonView>();
-		r.AddComponent<RagdollController>();
-		return r;
-	}
-
-	static GameObject Bot(GameObject b, string ragdoll, bool gunner)
-	{
-		b.AddComponent<PhotonView>();
-		b.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
-		NavMeshAgent agent = b.AddComponent<NavMeshAgent>();
-		agent.speed = 3;
-		agent.stoppingDistance = gunner ? 12 : 1.5f;
-		MultiplayerAi ai = b.AddComponent<MultiplayerAi>();
-		ai.ragdoll = Resources.Load<GameObject>(ragdoll);
-		ai.usesGuns = gunner;
-		BoxCollider head = Kit.Obj<BoxCollider>("Bone.003", b.transform);
-		head.center = new Vector3(0, 0.75f, 0);
-		head.size = new Vector3(1.1f, 0.5f, 1.1f);
-		if (gunner)
-		{
-			WeaponSync gun = Kit.Obj<WeaponSync>("Gun", b.transform);
-			gun.bullet = Resources.Load<GameObject>("Bullet");
-			gun.firePoint = Kit.Obj("FirePoint", gun.transform).transform;
-			gun.firePoint.localPosition = new Vector3(0, 0.3f, 0.8f);
-		}
-		return b;
-	}
-
-	// The six skinned meshes of a zombie or its ragdoll, and the skins to pick from.
-	static void Skinned(ZombieRagdollTexturizer t, TextureGroup[] skins, GameObject root)
-	{
-		SkinnedMeshRenderer M(string n) { return Kit.Obj<SkinnedMeshRenderer>(n, root.transform); }
-		t.possibleTextures = skins;
-		t.headMesh = M("Head");
-		t.bodyMesh = M("Body");
-		t.hand01Mesh = M("Hand01");
-		t.hand02Mesh = M("Hand02");
-		t.leg01Mesh = M("Leg01");
-		t.leg02Mesh = M("Leg02");
 	}
 }
