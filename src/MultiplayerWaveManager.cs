@@ -182,6 +182,8 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
         GetComponent<AudioSource>().Stop();
 
         RoomMultiplayerMenu.instance.roundEnded = true;
+        // As GameOverRMM does: Restart empties the survivors' list, which must not read as everyone dead.
+        WaveHumanSpectatorManager.instance.happendAtleastOnce = false;
         Audio.instance.PlaySound(WaveMultiplayerWinSound, 1, transform.position);
         IngameInterface.instance.WinScreen.SetActive(true);
         IngameInterface.instance.WinText.text = "Your Team Won!";

@@ -74,7 +74,7 @@ public class WeaponScript : MonoBehaviour
 
     void Update()
     {
-        if (PhotonNetwork.room == null)
+        if (PhotonNetwork.room == null && SinglePlayerGameManager.Instance)
             SinglePlayerGameManager.Instance.ReloadingSprite.enabled = isReload;
         // The knife and the grenade act only when WeaponManager switches to them.
         if (GunType == gunType.KNIFE || GunType == gunType.GRENADE_LAUNCHER)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class Boot
 {
-	public const string MultiplayerMap = "Arena", SingleplayerMap = "Outpost";
+	public const string MultiplayerMap = "Arena", SingleplayerMap = "Outpost", SingleplayerMap2 = "Depot";
 
 	// Starts the sign-in stand-in and points the code's own addresses at it through the HTTP proxy setting.
 	public static void Start()
@@ -16,6 +16,7 @@ public static class Boot
 		EngineHost.RegisterScene("Singleplayer menu", Scenes.SingleplayerMenu);
 		EngineHost.RegisterScene(MultiplayerMap, Scenes.MultiplayerMap);
 		EngineHost.RegisterScene(SingleplayerMap, Scenes.SingleplayerMap);
+		EngineHost.RegisterScene(SingleplayerMap2, Scenes.SingleplayerMap);
 		Prefabs.Register();
 	}
 

@@ -33,6 +33,7 @@ public static class Program
 		switch (w[0])
 		{
 			case "click": EngineHost.Click(At(w[1])); EngineHost.Frames(5); break;
+			case "hover": case "unhover": EngineHost.Hover(At(w[1]), w[0] == "hover"); EngineHost.Frames(5); break;
 			case "type": EngineHost.Type(At(w[1]), string.Join(" ", w.Skip(2))); EngineHost.Frames(1); break;
 			case "key": EngineHost.Key(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frames(3); break;
 			case "hold": EngineHost.KeyDown(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Frames(1); break;
@@ -41,7 +42,7 @@ public static class Program
 			case "frames": EngineHost.Frames(int.Parse(w[1])); break;
 			case "screen": break;
 			case "room": Room(w[1].Replace('_', ' '), int.Parse(w[2]), int.Parse(w[3]), w.Length > 4 && w[4] != "-" ? w[4] : "", w.Length > 5 ? w[5] : "1"); break;
-			case "join": PhotonServer.AddPlayer(w[1]); EngineHost.Frames(5); break;
+			case "join": Join(w[1]); break;
 			default: throw new ArgumentException("unknown command " + w[0]);
 		}
 	}
@@ -52,6 +53,27 @@ public static class Program
 		PhotonServer.AddRoom(name, players, max, new Hashtable { { "MapName", Boot.MultiplayerMap }, { "RoundDuration", 15 }, { "GameMode", "TDM" },
 			{ "Password", password }, { "Version", version }, { "RefTime", (float)PhotonNetwork.time }, { "Team1Score", 0 }, { "Team2Score", 0 } });
 		EngineHost.Frames(1);
+	}
+
+	// Another player joins your room. On the map its client enters as yours does (RoomMultiplayerMenu.Awake, then
+	// IngameInterface.Start): its properties, the team that balance gives, and a body at the first free spawn point of
+	// that team (of the survivors in Survival).
+	public static PhotonPlayer Join(string name)
+	{
+		PhotonPlayer p = PhotonServer.AddPlayer(name);
+		RoomMultiplayerMenu m = RoomMultiplayerMenu.instance;
+		if (m != null && m.enabled)
+		{
+			p.SetCustomProperties(new Hashtable { { "TeamName", "Spectators" }, { "Kills", 0 }, { "Deaths", 0 }, { "Ping", PhotonNetwork.GetPing() }, { "level", 1 } });
+			RoomMultiplayerMenu.AllTeams team = m.IsDisbalanced(m.team_1.teamName) ? m.team_2 : m.team_1;
+			p.SetCustomProperties(new Hashtable { { "TeamName", team.teamName } });
+			List<Transform> points = m.gameMode == "Survival" ? m.WaveZombiesSpawnPoints : team.spawnPoints;
+			PlayerDamage[] bodies = UnityEngine.Object.FindObjectsOfType<PlayerDamage>();
+			Transform at = points.FirstOrDefault(s => bodies.All(b => Vector3.Distance(b.transform.position, s.position) > 1)) ?? points[0];
+			PhotonServer.InstantiateFor(p, (team == m.team_1 ? m.playerPrefab : m.playerPrefabTwo).name, at.position, at.rotation);
+		}
+		EngineHost.Frames(5);
+		return p;
 	}
 
 	// Prints the whole screen, or what changed since the last print.

@@ -88,8 +88,16 @@ public static class PhotonNetwork
 	public static bool LeaveRoom(bool becomeInactive = true)
 	{
 		if (room == null) return false;
-		LeaveLocal();
-		EngineHost.NextFrame(() => { EngineHost.Broadcast("OnLeftRoom"); if (connected) EngineHost.Broadcast("OnJoinedLobby"); });
+		// As in PUN, the room stays until the server answers a round trip later (the next frame but one), so the frame
+		// that asked to leave, and a scene load it asked for, end in the room.
+		Room r = room;
+		EngineHost.NextFrame(() => EngineHost.NextFrame(() =>
+		{
+			if (room != r) return;
+			LeaveLocal();
+			EngineHost.Broadcast("OnLeftRoom");
+			if (connected) EngineHost.Broadcast("OnJoinedLobby");
+		}));
 		return true;
 	}
 

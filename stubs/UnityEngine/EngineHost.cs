@@ -165,10 +165,11 @@ namespace UnityEngine
 						if (!m.destroyed && go.activeInHierarchy) yield return m;
 		}
 
+		// As in Unity, a behaviour switched on during this pass gets the message from the next frame on.
 		static void Each(string message)
 		{
-			foreach (MonoBehaviour m in Behaviours())
-				if (m.started && m.enabled) Call(m, message, new object[0], out _);
+			foreach (MonoBehaviour m in Behaviours().Where(m => m.started && m.enabled).ToArray())
+				if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy) Call(m, message, new object[0], out _);
 		}
 
 		// ---- messages ----

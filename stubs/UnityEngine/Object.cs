@@ -59,6 +59,7 @@ namespace UnityEngine
 		internal bool active = true, keep, asset;
 		public string tag = "Untagged";
 		public int layer;
+		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)

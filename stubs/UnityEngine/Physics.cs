@@ -222,36 +222,52 @@ namespace UnityEngine.AI
 {
 	public struct NavMeshHit { public Vector3 position; public bool hit; }
 
-	// No baked mesh here: every point is walkable.
+	// No baked mesh here: the walkable surface is the top of every box on a static object (as Unity bakes Navigation Static ones).
 	public static class NavMesh
 	{
 		public const int AllAreas = -1;
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, hit = true };
-			return true;
+			// As in Unity, a miss leaves the position at infinity.
+			hit = new NavMeshHit { position = Vector3.one * float.PositiveInfinity };
+			foreach (Collider c in Physics.All())
+			{
+				if (c.isTrigger || !c.gameObject.isStatic) continue;
+				Vector3 min = c.Min, max = c.Max, p = new Vector3(Mathf.Clamp(sourcePosition.x, min.x, max.x), max.y, Mathf.Clamp(sourcePosition.z, min.z, max.z));
+				float d = Vector3.Distance(p, sourcePosition);
+				if (d <= maxDistance && (!hit.hit || d < Vector3.Distance(hit.position, sourcePosition))) hit = new NavMeshHit { position = p, hit = true };
+			}
+			return hit.hit;
 		}
 	}
 
 	public class NavMeshAgent : Behaviour
 	{
-		public float speed = 3.5f, angularSpeed = 120f, stoppingDistance, radius = 0.5f;
+		public float speed = 3.5f, angularSpeed = 120f, stoppingDistance, radius = 0.5f, baseOffset;
 		public bool isStopped;
 		public bool pathPending { get { return false; } }
 		public bool isOnNavMesh { get { return true; } }
 		public Vector3 destination;
 		bool hasPath;
 		public Vector3 steeringTarget { get { return hasPath ? destination : transform.position; } }
-		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; } }
+		// The agent stands baseOffset above its point on the walkable surface.
+		public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position - Vector3.up * baseOffset, destination) : 0f; } }
 		public Vector3 velocity { get; private set; }
-		public bool SetDestination(Vector3 target) { destination = target; hasPath = true; return true; }
+		public bool SetDestination(Vector3 target)
+		{
+			if (float.IsInfinity(target.x)) return false;
+			// The target goes onto the walkable surface within the agent's offset below it (as Unity projects it onto the mesh).
+			destination = NavMesh.SamplePosition(target, out NavMeshHit onSurface, baseOffset, NavMesh.AllAreas) ? onSurface.position : target;
+			hasPath = true;
+			return true;
+		}
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }
 		internal void Walk(float dt)
 		{
 			velocity = Vector3.zero;
 			if (!enabled || isStopped || !hasPath || remainingDistance <= stoppingDistance) return;
-			Vector3 next = Vector3.MoveTowards(transform.position, destination, speed * dt);
+			Vector3 next = Vector3.MoveTowards(transform.position, destination + Vector3.up * baseOffset, speed * dt);
 			velocity = (next - transform.position) / dt;
 			transform.position = next;
 		}

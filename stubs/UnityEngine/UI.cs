@@ -92,9 +92,14 @@ namespace UnityEngine.UI
 	public class InputField : Selectable
 	{
 		public string text = "";
+		bool activating;
 		public bool isFocused { get; private set; }
-		public void ActivateInputField() { isFocused = true; }
-		public void DeactivateInputField() { isFocused = false; }
+		// As in Unity: the focus comes in the field's next LateUpdate, and Return ends the edit of a focused field.
+		public void ActivateInputField() { activating = true; }
+		public void DeactivateInputField() { activating = isFocused = false; }
+		void Update() { if (isFocused && Input.GetKeyDown(KeyCode.Return)) DeactivateInputField(); }
+		void LateUpdate() { if (activating) { activating = false; isFocused = true; } }
+		void OnDisable() { DeactivateInputField(); }
 	}
 
 	public class Slider : Selectable

@@ -80,8 +80,9 @@ public static partial class Scenes
 			GameResources res = Kit.Obj<GameResources>("GameResources");
 			res.ExpForKill = 1f;
 			res.levelUpClip = new AudioClip { name = "levelUp" };
-			res.KillSpreeClips = new AudioClip[10];
-			for (int i = 0; i < 10; i++) res.KillSpreeClips[i] = new AudioClip { name = "spree" + i };
+			// AI.cs plays clip N-1 at a kill streak of N, up to 11.
+			res.KillSpreeClips = new AudioClip[11];
+			for (int i = 0; i < 11; i++) res.KillSpreeClips[i] = new AudioClip { name = "spree" + i };
 			foreach (string gun in Guns) res.GameWeapons.Add(new Weapon { Name = gun, Icon = new Sprite { name = gun }, AddOnStart = true });
 		}
 		if (!Feedback.instance)
@@ -99,6 +100,10 @@ public static partial class Scenes
 		{
 			ConnectMenu connect = Kit.Obj<ConnectMenu>("ConnectMenu");
 			connect.oldLoadout = new List<Weapon>();
+			// The Singleplayer menu's first visit picks its locks by this (the first enemy type).
+			connect.enemyType = "Zombies";
+			// Bots per player in multiplayer rooms (nothing on the create screen sets it).
+			connect.maxAi = 2;
 			connect.allMaps = new List<ConnectMenu.AllMaps> { new ConnectMenu.AllMaps { mapName = Boot.MultiplayerMap, mapPreview = new Texture2D(256, 128) { name = Boot.MultiplayerMap } } };
 		}
 		if (!Authentication.instance)
@@ -205,7 +210,7 @@ public static partial class Scenes
 	static MenuButton Menu(string name, Transform parent, string label, ButtonAction action)
 	{
 		GameObject go = Kit.Ui(name, parent);
-		go.AddComponent<Image>();
+		go.AddComponent<Image>().color = Color.grey;
 		MenuButton b = go.AddComponent<MenuButton>();
 		b.action = action;
 		Kit.Text(name + "Label", go.transform, label);
@@ -264,6 +269,7 @@ public static partial class Prefabs
 			root.AddComponent<RectTransform>();
 			root.AddComponent<Image>();
 			MatchSpot spot = root.AddComponent<MatchSpot>();
+			spot.HoverColor = Color.yellow;
 			Transform t = root.transform;
 			spot.MatchName = Kit.Text("Name", t);
 			spot.MapName = Kit.Text("Map", t);

@@ -31,7 +31,7 @@ public static class Rigs
 		ammo.weaponSelectedSprite = new Sprite { name = "slot-selected" };
 		ammo.weaponNotSelectedSprite = new Sprite { name = "slot" };
 		Image marker = Kit.Image("HitMarker", hud.transform);
-		GameObject crosshair = Kit.Image("Crosshair", hud.transform).gameObject;
+		GameObject crosshair = Kit.Text("Crosshair", hud.transform, "+").gameObject;
 		GameObject hands = Kit.Obj("WeaponManager", cam.transform);
 		hands.transform.localPosition = new Vector3(0.2f, -0.4f, 0.3f);
 		WeaponManager wm = hands.AddComponent<WeaponManager>();
@@ -125,7 +125,8 @@ public static class Rigs
 		b.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
 		NavMeshAgent agent = b.AddComponent<NavMeshAgent>();
 		agent.speed = 3;
-		agent.stoppingDistance = gunner ? 12 : 1.5f;
+		// A zombie strikes from 2 m, just beyond a player's muzzle, so the shots of the one it attacks still meet it.
+		agent.stoppingDistance = gunner ? 12 : 2;
 		MultiplayerAi ai = b.AddComponent<MultiplayerAi>();
 		ai.ragdoll = Resources.Load<GameObject>(ragdoll);
 		ai.usesGuns = gunner;
@@ -159,6 +160,7 @@ public static class Rigs
 	{
 		BoxCollider box = Kit.Obj<BoxCollider>(name);
 		box.transform.position = at;
+		Kit.Text("Sign", box.transform, name);
 		return box.gameObject;
 	}
 
@@ -224,6 +226,8 @@ public static partial class Scenes
 		rmm.weaponsAvailableGrid.AddComponent<GridLayoutGroup>();
 		Kit.Image("Reloading", hud.transform).gameObject.AddComponent<ReloadingSpriteBehaviour>();
 		ui.nadeCount = Kit.Text("Nades", hud.transform, "3");
+		Button nade = Kit.Button("ThrowNade", hud.transform, "Throw grenade");
+		nade.onClick.AddListener(nade.gameObject.AddComponent<CrossPlatformNadeButton>().Throw);
 		ui.upgradePointsText = Kit.Text("UpgradePoints", hud.transform, "Upgrade points: 1000");
 
 		ui.TimeAndScoresTDM = Kit.Ui("TimeAndScoresTDM", c);
@@ -272,6 +276,7 @@ public static partial class Scenes
 		ui.WinMatch = Kit.Text("Win", w, "Victory").gameObject;
 		ui.LoseMatch = Kit.Text("Lose", w, "Defeat").gameObject;
 		ui.DrawMatch = Kit.Text("Draw", w, "Draw").gameObject;
+		foreach (GameObject result in new[] { ui.WinMatch, ui.LoseMatch, ui.DrawMatch }) result.SetActive(false);
 		ui.restartTimer = Kit.Text("RestartTimer", w, "10").gameObject.AddComponent<eztimer>();
 		ui.WinSound = Sound("win");
 		ui.LoseSound = Sound("lose");
@@ -346,24 +351,32 @@ public static partial class Scenes
 		rmm.buyGunMenu = Kit.Ui("BuyGunMenu", c);
 		Kit.Button("Close", rmm.buyGunMenu.transform, "Close", guns.HideMenu);
 		rmm.buyGunMenu.SetActive(false);
-		GameObject shopMarker = Kit.Image("ShopMarker", c).gameObject;
-		shopMarker.AddComponent<CanvasRenderer>();
-		FloatingImage fi = shopMarker.AddComponent<FloatingImage>();
-		fi.anchorGo = shopBox.gameObject;
-		fi.offset = new Vector3(0, 1.5f, 0);
-		Kit.Text("Label", shopMarker.transform, "Shop");
+		// Nothing in the multiplayer code opens a buy menu: the markers over the shops are buttons that do.
+		void Marker(string name, GameObject shop, string label, System.Action open)
+		{
+			Button b = Kit.Button(name, c, label, open);
+			b.gameObject.AddComponent<CanvasRenderer>();
+			FloatingImage fi = b.gameObject.AddComponent<FloatingImage>();
+			fi.anchorGo = shop;
+			fi.offset = new Vector3(0, 1.5f, 0);
+		}
+		Marker("ShopMarker", shopBox.gameObject, "Shop", shop.ShowMenu);
+		Marker("GunShopMarker", gunBox.gameObject, "Guns", guns.ShowMenu);
 
 		// Teams, bots, waves and the room's other managers.
 		rmm.playerPrefab = P("PlayerSwat");
 		rmm.playerPrefabTwo = P("PlayerMercenary");
 		rmm.roomCamera = roomCamera;
 		rmm.waveMultiplayerLoseSound = Sound("wave-lose");
-		rmm.team_1 = new RoomMultiplayerMenu.AllTeams { teamName = "SWAT", spawnPoints = Points("SpawnSWAT", new Vector3(-20, 1, 0), new Vector3(-20, 1, 6)) };
-		rmm.team_2 = new RoomMultiplayerMenu.AllTeams { teamName = "Mercenary", spawnPoints = Points("SpawnMercenary", new Vector3(20, 1, 0), new Vector3(20, 1, 6)) };
+		// Nothing in the code turns a player, so the map is one line: the teams face each other, bots start between them,
+		// waves come from ahead of the survivors.
+		rmm.team_1 = new RoomMultiplayerMenu.AllTeams { teamName = "SWAT", spawnPoints = Points("SpawnSWAT", new Vector3(0, 1, -20), new Vector3(0, 1, -26)) };
+		rmm.team_2 = new RoomMultiplayerMenu.AllTeams { teamName = "Mercenary", spawnPoints = Points("SpawnMercenary", new Vector3(0, 1, 20), new Vector3(0, 1, 26)) };
+		rmm.team_2.spawnPoints.ForEach(t => t.rotation = Quaternion.Euler(0, 180, 0));
 		rmm.aiPool = new List<GameObject> { P("BotZombie"), P("BotSoldier") };
-		rmm.aiSpawnPoints = Points("BotSpawns", new Vector3(0, 1, 40), new Vector3(0, 1, -40));
-		rmm.WaveZombiesSpawnPoints = Points("SurvivorSpawns", new Vector3(-5, 1, -10), new Vector3(5, 1, -10));
-		waves.waveSpawnPoints = Points("WaveSpawns", new Vector3(-30, 1, 40), new Vector3(30, 1, 40), new Vector3(0, 1, 50));
+		rmm.aiSpawnPoints = Points("BotSpawns", new Vector3(0, 1, 0), new Vector3(0, 1, 4));
+		rmm.WaveZombiesSpawnPoints = Points("SurvivorSpawns", new Vector3(0, 1, -10), new Vector3(0, 1, -16));
+		waves.waveSpawnPoints = Points("WaveSpawns", new Vector3(0, 1, 40), new Vector3(0, 1, 50), new Vector3(0, 1, 60));
 		waves.aiAlive = new List<GameObject>();
 		waves.timeBetweenWaves = 10;
 		waves.WaveMultiplayerWinSound = Sound("wave-win");
@@ -399,15 +412,15 @@ public static partial class Scenes
 		kill.gameObject.AddComponent<KillPlayerIfTouch>();
 		GameObject crates = Kit.Obj("Crates");
 		crates.AddComponent<EnableRandomChild>();
-		for (int i = 0; i < 3; i++) Kit.Obj<BoxCollider>("Crate" + i, At("Spot" + i, crates.transform, new Vector3(60 + 4 * i, 0.5f, 60))).gameObject.SetActive(false);
+		for (int i = 0; i < 3; i++) At("Crate" + i, crates.transform, new Vector3(60 + 4 * i, 0.5f, 60)).gameObject.AddComponent<BoxCollider>().gameObject.SetActive(false);
 		Rigs.Prop("Barricades", new Vector3(-60, 1, 60)).AddComponent<DisableIfNotSurvival>();
 		Rigs.Prop("TeamWalls", new Vector3(-60, 1, -60)).AddComponent<DisableIfNotTDMOrDM>();
 		Rigs.Prop("Sandbags", new Vector3(60, 1, -60)).AddComponent<DisableAsTDMAndDM>();
 		Rigs.Prop("WaveSign", new Vector3(-70, 1, 0)).AddComponent<DisableIfNotGameMode>();
 		Rigs.Prop("TeamFlags", new Vector3(70, 1, 0)).AddComponent<DisableIfGame>().gameMode = "DM";
 		MultiplayerObjectMover mover = Kit.Obj<MultiplayerObjectMover>("SupplyDrop");
-		mover.obj = Rigs.Prop("SupplyCrate", new Vector3(0, 1, 70));
-		mover.spawns = Points("SupplySpots", new Vector3(0, 1, 70), new Vector3(-40, 1, 70));
+		mover.obj = Rigs.Prop("SupplyCrate", new Vector3(20, 1, 70));
+		mover.spawns = Points("SupplySpots", new Vector3(20, 1, 70), new Vector3(-40, 1, 70));
 	}
 }
 
@@ -450,6 +463,8 @@ public static partial class Prefabs
 			s.AddComponent<MenuButton>().action = ButtonAction.SwapWeaponUiButton;
 			Kit.Image("Icon", s.transform);
 			Kit.Image("Selected", s.transform);
+			Kit.Text("Label", s.transform);
+			s.AddComponent<WeaponSlotLabel>();
 		});
 		EngineHost.Prefab("ScoreSlot", s =>
 		{
@@ -474,5 +489,15 @@ public static partial class Prefabs
 		EngineHost.Prefab("BotSoldier", s => Rigs.Bot(s, "BotSoldierRagdoll", true));
 		EngineHost.Prefab("PlayerSwat", p => Rigs.Player(p, true));
 		EngineHost.Prefab("PlayerMercenary", p => Rigs.Player(p, true));
+	}
+}
+
+// Shows a HUD weapon slot as its images look: named after its icon, marked while its marker has the selected sprite.
+public class WeaponSlotLabel : MonoBehaviour
+{
+	void LateUpdate()
+	{
+		name = transform.GetChild(0).GetComponent<Image>().sprite.name;
+		GetComponentInChildren<Text>().text = name + (transform.GetChild(1).GetComponent<Image>().sprite == AmmoDisplay.instance.weaponSelectedSprite ? " (selected)" : "");
 	}
 }

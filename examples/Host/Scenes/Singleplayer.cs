@@ -1,6 +1,9 @@
 // The Singleplayer menu and the single-player map with their prefabs, built in code.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -9,6 +12,12 @@ public static partial class Scenes
 {
 	// MenuButton is kept on the choice buttons for their highlight: no action of its own, the Button's click does the work.
 	const ButtonAction NoAction = (ButtonAction)(-1);
+
+	// Each mode's maps in order: a win on one unlocks the next, a win on the last unlocks the next mode.
+	static readonly string[] SingleplayerMaps = { Boot.SingleplayerMap, Boot.SingleplayerMap2 };
+
+	// A saved game in the code's own XML form (XmlSaveData), beside the PlayerPrefs file.
+	public static string SaveFile { get { return Path.ChangeExtension(EngineHost.PrefsFile, ".save.xml"); } }
 
 	// Singleplayer menu: enemy type, game mode (with its settings), map slot and start.
 	public static void SingleplayerMenu()
@@ -48,18 +57,28 @@ public static partial class Scenes
 		Kit.Button("Less", k, "<", kills.Previous);
 		Kit.Button("More", k, ">", kills.Next);
 
-		// One map: the first of every mode, so its slot unlocks itself.
-		GameObject slot = Kit.Ui(Boot.SingleplayerMap, Kit.Ui("Maps", t).transform);
-		slot.AddComponent<Image>();
-		Kit.Text("Name", slot.transform, Boot.SingleplayerMap);
-		slot.AddComponent<LevelRequirement>().Level = 1;
-		SingleplayerMapSlot map = slot.AddComponent<SingleplayerMapSlot>();
-		map.mapName = Boot.SingleplayerMap;
-		map.setSelectedOnStart = true;
-		map.lockIcon = Kit.Text("Lock", slot.transform, "Locked").gameObject;
-		map.tickIcon = Kit.Text("Tick", slot.transform, "Selected").gameObject;
+		// The map slots: the first of every mode unlocks itself (and is chosen), a win unlocks the next.
+		Transform maps = Kit.Ui("Maps", t).transform;
+		foreach (string name in SingleplayerMaps)
+		{
+			GameObject slot = Kit.Ui(name, maps);
+			slot.AddComponent<Image>();
+			Kit.Text("Name", slot.transform, name);
+			slot.AddComponent<LevelRequirement>().Level = 1;
+			SingleplayerMapSlot map = slot.AddComponent<SingleplayerMapSlot>();
+			map.mapName = name;
+			map.setSelectedOnStart = name == SingleplayerMaps[0];
+			map.lockIcon = Kit.Text("Lock", slot.transform, "Locked").gameObject;
+			map.tickIcon = Kit.Text("Tick", slot.transform, "Selected").gameObject;
+		}
+
+		// The match settings that no menu sets, on the kept ConnectMenu: AI alive at once, objects to find (of 5 hiding spots), minutes to survive.
+		ConnectMenu.instance.maxAi = 3;
+		ConnectMenu.instance.objectsToFind = 3;
+		ConnectMenu.instance.MatchTime = 1;
 
 		Kit.Button("Start", t, "Start", menu.StartMatch);
+		if (File.Exists(SaveFile)) Kit.Button("Resume", t, "Resume the saved game", () => Resume(menu));
 		Kit.Button("UnlockAll", t, "Unlock all modes", menu.UnlockAllMode).gameObject.AddComponent<DemoRequirement>().Requirement = "Full version";
 		Kit.Button("Back", t, "Back", () => ConnectMenu.LoadScene("Main"));
 	}
@@ -79,7 +98,27 @@ public static partial class Scenes
 		return Kit.Text("Lock", button.transform, "Locked").gameObject;
 	}
 
-	// Outpost: ground, player spawn, AI spawn points, hiding spots for the objects, the two buy stations, the managers and the HUD.
+	// Loads the saved game into a kept Save (the fields of the same name; the waves are JSON) and starts its map with its mode and enemies.
+	static void Resume(SingleplayerCreateMenu menu)
+	{
+		XmlSaveData data;
+		using (FileStream f = File.OpenRead(SaveFile)) data = (XmlSaveData)new XmlSerializer(typeof(XmlSaveData)).Deserialize(f);
+		GameObject kept = Kit.Obj("Save");
+		UnityEngine.Object.DontDestroyOnLoad(kept);
+		Save save = kept.AddComponent<Save>();
+		foreach (FieldInfo to in typeof(Save).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			FieldInfo from = typeof(XmlSaveData).GetField(to.Name);
+			if (from != null && from.FieldType == to.FieldType) to.SetValue(save, from.GetValue(data));
+		}
+		if (!string.IsNullOrEmpty(data.waves)) save.waves = JsonUtility.FromJson<XmlSaveWavesContainer>(data.waves);
+		ConnectMenu.instance.gameMode = save.spGameMode;
+		ConnectMenu.instance.enemyType = save.enemyType;
+		menu.selectedMap = save.levelName;
+		menu.StartMatch();
+	}
+
+	// Outpost and Depot, built alike: ground, player spawn, AI spawn points, hiding spots for the objects, the two buy stations, the managers and the HUD.
 	public static void SingleplayerMap()
 	{
 		GameObject cam = Kit.Obj("RoomCamera");
@@ -88,8 +127,10 @@ public static partial class Scenes
 		Camera roomCam = cam.AddComponent<Camera>();
 		roomCam.enabled = false;
 
-		Transform world = Kit.Obj(Boot.SingleplayerMap).transform;
+		string name = EngineHost.SceneName;
+		Transform world = Kit.Obj(name).transform;
 		BoxCollider ground = Kit.Obj<BoxCollider>("Ground", world);
+		ground.gameObject.isStatic = true;
 		ground.size = new Vector3(100, 1, 100);
 		ground.center = new Vector3(0, -0.5f, 0);
 		SingleplayerPlayerSpawner spawn = Kit.Obj<SingleplayerPlayerSpawner>("PlayerSpawn", world);
@@ -99,7 +140,7 @@ public static partial class Scenes
 		List<Transform> aiSpawns = Points(world, "AiSpawn", new Vector3(20, 1, 25), new Vector3(-20, 1, 25), new Vector3(0, 1, 30));
 		List<Transform> spots = Points(world, "HidingSpot", new Vector3(-6, 1, 10), new Vector3(6, 1, 12), new Vector3(0, 1, 18), new Vector3(-10, 1, 20), new Vector3(10, 1, 8));
 
-		// The HUD first: the stations and managers below point into it.
+		// The HUD, and the managers that point into it (RoomMultiplayerMenu and IngameInterface turn themselves off offline: only their fields are read).
 		GameObject canvas = Kit.Ui("HUD");
 		canvas.AddComponent<Canvas>();
 		canvas.AddComponent<MenuButtonHandler>();
@@ -186,7 +227,7 @@ public static partial class Scenes
 		Kit.Button("Settings", pause.transform, "Settings", () => { gm.settingsMenu.SetActive(true); pause.gameObject.SetActive(false); });
 		Kit.Button("Leave", pause.transform, "Leave", pause.DisConn);
 
-		// The end: the WinScreen panel, then the stats (SingleplayerWinScreen hides itself in Start and counts the game when shown).
+		// The end: the WinScreen panel, then the stats. SingleplayerWinScreen starts active: its Start finds the singleton that the end reads, then hides it.
 		gm.winScreen = Kit.Ui("WinScreen", h, false);
 		Transform e = gm.winScreen.transform;
 		gm.unlockedMessage = Hidden("Unlocked", e);
@@ -203,8 +244,10 @@ public static partial class Scenes
 		gm.canvas = canvas;
 		gm.roomCam = roomCam;
 		gm.roomAL = cam.AddComponent<AudioListener>();
-		gm.firstMapName = Boot.SingleplayerMap;
-		gm.nextMap = "";
+		// The last map of the modes keeps nextMap empty: a win there unlocks the next mode.
+		gm.firstMapName = SingleplayerMaps[0];
+		int next = Array.IndexOf(SingleplayerMaps, name) + 1;
+		gm.nextMap = next < SingleplayerMaps.Length ? SingleplayerMaps[next] : "";
 		gm.winSound = new AudioClip { name = "win" };
 		gm.looseSound = new AudioClip { name = "lose" };
 		gm.activeCollectibleObjects = new List<GameObject>();
@@ -212,7 +255,8 @@ public static partial class Scenes
 		gm.collectibleObjectsSpawnPoints = spots.ToArray();
 
 		spawner.currentWave = 1;
-		spawner.timeBetweenWaves = 10;
+		// Real seconds (the countdown reads the wall clock).
+		spawner.timeBetweenWaves = 3;
 		spawner.startWaveSound = new AudioClip { name = "waveStart" };
 		spawner.endWaveSound = new AudioClip { name = "waveEnd" };
 		spawner.secondsInBetweenAiSpawn = 3;
@@ -289,10 +333,11 @@ public static partial class Prefabs
 		});
 	}
 
-	// An AI: a body box, a head box (Bone.003: headshots), a nav agent, its clips by name; a gunner carries a WeaponSync.
+	// An AI, standing 1 above its feet: a body box, a head box (Bone.003: headshots), a nav agent, its clips by name; a gunner carries a WeaponSync.
 	static void Ai(GameObject root, string ragdoll, bool gunner)
 	{
 		NavMeshAgent agent = root.AddComponent<NavMeshAgent>();
+		agent.baseOffset = 1f;
 		agent.speed = 2f;
 		agent.stoppingDistance = gunner ? 8f : 1.5f;
 		Animation anim = root.AddComponent<Animation>();
