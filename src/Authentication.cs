@@ -142,27 +142,27 @@ public class Authentication : MonoBehaviour
                             if (string.IsNullOrEmpty(www2.error) && www2.text.Contains("success"))
                             {
                                 string[] split = www2.text.Split(new[] { ';' });
-                                if (int.Parse(split[3]) > PlayerPrefs.GetInt("Level"))
+                                if (int.Parse(split[3]) >= PlayerPrefs.GetInt("Level"))
                                 {
                                     instance.MyAccount.level = int.Parse(split[3]);
                                 }
-                                if (int.Parse(split[4]) > PlayerPrefs.GetInt("Experience"))
+                                if (int.Parse(split[4]) >= PlayerPrefs.GetInt("Experience"))
                                 {
                                     instance.MyAccount.experience = int.Parse(split[4]);
                                 }
-                                if (int.Parse(split[5]) > PlayerPrefs.GetInt("Kills"))
+                                if (int.Parse(split[5]) >= PlayerPrefs.GetInt("Kills"))
                                 {
                                     instance.MyAccount.kills = int.Parse(split[5]);
                                 }
-                                if (int.Parse(split[6]) > PlayerPrefs.GetInt("Deaths"))
+                                if (int.Parse(split[6]) >= PlayerPrefs.GetInt("Deaths"))
                                 {
                                     instance.MyAccount.deaths = int.Parse(split[6]);
                                 }
-                                if (int.Parse(split[7]) > PlayerPrefs.GetInt("GamesPlayed"))
+                                if (int.Parse(split[7]) >= PlayerPrefs.GetInt("GamesPlayed"))
                                 {
                                     instance.MyAccount._gamesPlayed = int.Parse(split[7]);
                                 }
-                                if (int.Parse(split[8]) > PlayerPrefs.GetInt("GamesWon"))
+                                if (int.Parse(split[8]) >= PlayerPrefs.GetInt("GamesWon"))
                                 {
                                     instance.MyAccount._gamesWon = int.Parse(split[8]);
                                 }
@@ -286,27 +286,27 @@ public class Authentication : MonoBehaviour
                             if (string.IsNullOrEmpty(www2.error) && www2.text.Contains("success"))
                             {
                                 string[] split = www2.text.Split(new[] { ';' });
-                                if (int.Parse(split[3]) > PlayerPrefs.GetInt("Level"))
+                                if (int.Parse(split[3]) >= PlayerPrefs.GetInt("Level"))
                                 {
                                     instance.MyAccount.level = int.Parse(split[3]);
                                 }
-                                if (int.Parse(split[4]) > PlayerPrefs.GetInt("Experience"))
+                                if (int.Parse(split[4]) >= PlayerPrefs.GetInt("Experience"))
                                 {
                                     instance.MyAccount.experience = int.Parse(split[4]);
                                 }
-                                if (int.Parse(split[5]) > PlayerPrefs.GetInt("Kills"))
+                                if (int.Parse(split[5]) >= PlayerPrefs.GetInt("Kills"))
                                 {
                                     instance.MyAccount.kills = int.Parse(split[5]);
                                 }
-                                if (int.Parse(split[6]) > PlayerPrefs.GetInt("Deaths"))
+                                if (int.Parse(split[6]) >= PlayerPrefs.GetInt("Deaths"))
                                 {
                                     instance.MyAccount.deaths = int.Parse(split[6]);
                                 }
-                                if (int.Parse(split[7]) > PlayerPrefs.GetInt("GamesPlayed"))
+                                if (int.Parse(split[7]) >= PlayerPrefs.GetInt("GamesPlayed"))
                                 {
                                     instance.MyAccount._gamesPlayed = int.Parse(split[7]);
                                 }
-                                if (int.Parse(split[8]) > PlayerPrefs.GetInt("GamesWon"))
+                                if (int.Parse(split[8]) >= PlayerPrefs.GetInt("GamesWon"))
                                 {
                                     instance.MyAccount._gamesWon = int.Parse(split[8]);
                                 }

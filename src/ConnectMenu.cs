@@ -157,6 +157,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 
 	public void CreateRoom() {
 		if (Loadout.Count == 0) {
+			Feedback.ClosePopup();
 			Feedback.ShowPopup("Select at least one weapon on your loadout before creating a match!", 6f);
 			return;
 		}

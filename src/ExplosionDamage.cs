@@ -79,7 +79,7 @@ public class ExplosionDamage : MonoBehaviour
                         SinglePlayerGameManager.Instance._upgradePoints += (int)damagePercent;
                     }
                 }
-                else if (hit.transform.root != RoomMultiplayerMenu.instance.Player)
+                else if (hit.transform.root.gameObject != RoomMultiplayerMenu.instance.Player)
                 {
                     if (hit.transform.root.GetComponent<PlayerNetworkController>())
                     {

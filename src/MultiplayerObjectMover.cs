@@ -3,7 +3,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// On the master client in WaveZombies mode, moves obj to one random spawn point.
+/// On the master client in Survival mode, moves obj to one random spawn point.
 /// </summary>
 public class MultiplayerObjectMover : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class MultiplayerObjectMover : MonoBehaviour
     {
         if (PhotonNetwork.isMasterClient)
         {
-            if (PhotonNetwork.room.customProperties["GameMode"].ToString() == "WaveZombies")
+            if (PhotonNetwork.room.customProperties["GameMode"].ToString() == "Survival")
             {
                 // The upper bound of the int overload of Random.Range is exclusive, so any listed
                 // spawn can be picked. An empty list throws.

@@ -12,6 +12,7 @@ public class PlayerDamage : Photon.MonoBehaviour
     {
         if (!photonView.isMine)
             return;
+        RoomMultiplayerMenu.instance.healthText.text = currentHp.ToString();
         if (fadeValueC > 0)
             fadeValueC -= Time.deltaTime;
         hitMarker.color = new Color(1, 1, 1, fadeValueC);

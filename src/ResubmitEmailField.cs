@@ -39,6 +39,7 @@ public class ResubmitEmailField : MonoBehaviour {
             // it.
             Authentication.instance.MyAccount.username = m_inputField.text;
             PlayerPrefs.SetString("username", Authentication.instance.MyAccount.username);
+            LobbyInterface.instance.Feed();
 
             gameObject.SetActive(false);
             LoginInterface.instance.gameObject.SetActive(false);

@@ -115,6 +115,9 @@ public class WeaponScript : MonoBehaviour
         {
             grenadeLauncher.ammoCount--;
             firedNadeOnce = true;
+            IngameInterface.instance.nadeCount.text = grenadeLauncher.ammoCount.ToString();
+            if (PhotonNetwork.room == null)
+                SinglePlayerGameManager.Instance.grenadeCountText.text = grenadeLauncher.ammoCount.ToString();
             g.GetComponent<Projectile>().isRemote = false;
             g.GetComponent<Rigidbody>().AddForce(muzzle.forward * throwForce, ForceMode.Impulse);
         }

@@ -30,7 +30,7 @@ public class eztimer : MonoBehaviour
     /// <returns></returns>
     IEnumerator Go()
     {
-        for (int i = 0; i <= time; i += 1)
+        for (int i = 1; i <= time; i += 1)
         {
             // WaitForSeconds uses scaled time, so the countdown pauses while Time.timeScale is 0.
             yield return new WaitForSeconds(1);

@@ -57,11 +57,15 @@ public class AccountTests : Play
 		Assert.Contains(Rows(), r => r.Username.text == me);
 	}
 
+	// The device's account keeps its progress on the server: the merge takes its own values when they equal the device's.
 	[Fact]
 	public void RegisteringOnADeviceWithAnAccountLogsInAtOnce()
 	{
 		Boot.LoadLogin();
-		LogIn(Account());
+		string old = Account();
+		LogIn(old);
+		Authentication.instance.MyAccount.kills = 12;
+		Click("Canvas/Lobby/User/Push");
 		Click("Canvas/Lobby/Menu/LogOut");
 		Click("Canvas/Login/Main/SignUp");
 		string me = NewAddress();
@@ -69,6 +73,7 @@ public class AccountTests : Play
 		Seconds(2);
 		Assert.Equal(me, Authentication.instance.MyAccount.username);
 		Assert.Contains(Rows(), r => r.Username.text == me);
+		Assert.Equal(12, Rows().Single(r => r.Username.text == old).account.kills);
 	}
 
 	[Theory, InlineData("Keep", "3"), InlineData("Reset", "1")]
@@ -116,6 +121,7 @@ public class AccountTests : Play
 		Click("Canvas/EmailPopup/Submit");
 		Assert.Null(EngineHost.Find("Canvas/EmailPopup"));
 		Assert.Equal(me, PlayerPrefs.GetString("username"));
+		Assert.Equal(me.Split('@')[0], At("Canvas/Lobby/User/Name").GetComponent<InputField>().text);
 		Assert.Contains(Rows(), r => r.Username.text == me);
 	}
 

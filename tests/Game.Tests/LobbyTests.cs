@@ -148,6 +148,7 @@ public class LobbyTests : Play
 		Click("Canvas/Lobby/Menu/Create");
 		Click("Canvas/Lobby/Create/Create");
 		Assert.Equal("Select at least one weapon on your loadout before creating a match!", TextAt("Feedback/Popup/Text"));
+		Assert.Null(EngineHost.Find("Feedback/Loading"));
 		Click("Canvas/Lobby/Menu/Find");
 		Click("Canvas/Lobby/Find/Rooms/Duel:_TDM/Join");
 		Assert.Equal("Select at least one weapon on your loadout before entering a match!", TextAt("Feedback/Popup/Text"));

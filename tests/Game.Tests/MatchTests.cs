@@ -184,7 +184,7 @@ public class MatchTests : ArenaPlay
 		At("Canvas/WinScreen/Lose");
 	}
 
-	// C6: the Shop marker opens the menu: health, ammo and grenades cost their price; Tab closes it. The Guns
+	// C6: the Shop marker opens the menu: health (the HUD follows the damage and the purchase), ammo and grenades cost their price; Tab closes it. The Guns
 	// marker opens the gun menu, Close closes it.
 	[Fact]
 	public void ShopSellsHealthAmmoAndGrenadesAndTheGunMenuOpensAndCloses()
@@ -192,10 +192,11 @@ public class MatchTests : ArenaPlay
 		Enter();
 		WeaponScript gun = Hands.SelectedWeapon;
 		gun.machineGun.bulletsLeft = 5;
-		Me.GetComponent<PlayerDamage>().currentHp = 40;
+		Me.GetComponent<PlayerDamage>().ICEDoDamage(60);
 		Click("Feedback/ShopMarker");
+		Assert.Equal("40", TextAt("Canvas/HUD/Health"));
 		Click("Canvas/BuyMenu/Panel/Items/Health/Buy");
-		Assert.Equal(100, Me.GetComponent<PlayerDamage>().currentHp);
+		Assert.Equal("100", TextAt("Canvas/HUD/Health"));
 		Click("Canvas/BuyMenu/Panel/Items/Ammo/Buy");
 		Assert.Equal(30, gun.machineGun.bulletsLeft);
 		Click("Canvas/BuyMenu/Panel/Items/Nades/Buy");
@@ -256,7 +257,17 @@ public class MatchTests : ArenaPlay
 		Assert.Single(WaveHumanSpectatorManager.instance.players);
 	}
 
-	// Mode-dependent objects show only in their modes.
+	// In DM my own grenade spares me, as my own bullets do.
+	[Fact]
+	public void MyOwnExplosionSparesMeInDM()
+	{
+		Enter("DM");
+		Object.Instantiate(Resources.Load<GameObject>("Explosion"), Me.transform.position, Quaternion.identity);
+		Frames(2);
+		Assert.Equal(100, Me.GetComponent<PlayerDamage>().currentHp);
+	}
+
+	// Mode-dependent objects show only in their modes; the supply crate moves to one of its spots in Survival.
 	[Theory]
 	[InlineData("TDM", "TeamWalls TeamFlags")]
 	[InlineData("DM", "TeamWalls")]
@@ -266,5 +277,6 @@ public class MatchTests : ArenaPlay
 	{
 		Enter(mode);
 		Assert.Equal(shown, string.Join(" ", new[] { "Barricades", "TeamWalls", "Sandbags", "WaveSign", "TeamFlags" }.Where(p => EngineHost.Find(p) != null)));
+		Assert.Equal(mode == "Survival", At("SupplyCrate").transform.position.x != 50);
 	}
 }

@@ -99,6 +99,7 @@ public class WeaponManagerTests : ArenaPlay
 		EngineHost.Key(KeyCode.G);
 		Assert.True(Hands.UsingKnifeOrNade && nade.isStabbingOrThrowingNade);
 		Assert.Equal(2, nade.grenadeLauncher.ammoCount);
+		Assert.Equal("2", TextAt("Canvas/HUD/Nades"));
 		Assert.NotNull(Object.FindObjectOfType<Projectile>());
 		Seconds(1);
 		Assert.False(Hands.UsingKnifeOrNade || nade.isStabbingOrThrowingNade || nade.gameObject.activeSelf);

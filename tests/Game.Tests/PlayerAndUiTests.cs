@@ -6,7 +6,7 @@ using Xunit;
 
 public class PlayerAndUiTests : ArenaPlay
 {
-	// E1: the body's clips follow the player (idle, walk, run, jump, crouch) and the hands fire; G switches the flashlight with a click.
+	// E1: the body's clips follow the player (idle, walk, run, jump, crouch), the gun runs along and the hands fire; G switches the flashlight with a click.
 	[Fact]
 	public void BodyAnimationFollowsThePlayerAndGSwitchesTheFlashlight()
 	{
@@ -19,6 +19,7 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.Equal("WalkFront", clips.playing);
 		Seconds(1);
 		Assert.Equal("RunFront", clips.playing);
+		Assert.Equal("RifleRun", Hands.SelectedWeapon.GetComponent<Animation>().playing);
 		EngineHost.Key(KeyCode.Space);
 		Assert.Equal("JumpPose", clips.playing);
 		EngineHost.KeyUp(KeyCode.W);
@@ -68,9 +69,10 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.Equal("+$100", TextAt("Canvas/ExpForKill"));
 	}
 
-	// E3: in the Arena the HUD shows the weapon in hand (ammo text, slots with the first gun marked, crosshair, a spinning reloading
-	// icon), the shop's marker floats over it while in view, a rival's nameplate over its head with its rank; on the single-player
-	// map the slot marker follows a switch, the reloading icon shows while reloading and the pause menu hides the crosshair.
+	// E3: in the Arena the HUD shows the weapon in hand (ammo text, slots with the first gun marked, crosshair), the shop's marker
+	// floats over it while in view, a rival's nameplate over its head with its rank; on the single-player map the slot marker
+	// follows a switch, the spinning reloading icon shows while reloading, a thrown grenade leaves its count and the pause menu
+	// hides the crosshair.
 	[Fact]
 	public void HudFollowsTheWeaponsTheShopAndRivalsOnBothMaps()
 	{
@@ -80,10 +82,7 @@ public class PlayerAndUiTests : ArenaPlay
 		EngineHost.Key(KeyCode.F);
 		Assert.Equal("∞", TextAt("Canvas/HUD/Ammo"));
 		Assert.Equal("+", TextAt(Me.name + "/Camera/HUD/Crosshair"));
-		Transform spinner = At("Canvas/HUD/Reloading").transform;
-		float z = spinner.eulerAngles.z;
-		Frames(10);
-		Assert.Equal(z + 10, spinner.eulerAngles.z, 1);
+		Assert.Null(EngineHost.Find("Canvas/HUD/Reloading"));
 		Transform marker = At("Feedback/ShopMarker").transform;
 		Assert.Equal(Camera.main.WorldToScreenPoint(At("HealthAndAmmoShop").transform.position + new Vector3(0, 1.5f, 0)), marker.position);
 		GameObject rival = Rival(Me.transform.position + new Vector3(4, 0, 10));
@@ -109,9 +108,15 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.Equal("Rifle", TextAt("HUD/Weapons/Rifle/Label"));
 		Hold(KeyCode.Mouse0, 0.1f);
 		EngineHost.Key(KeyCode.R);
-		Assert.True(At("HUD/Reloading").GetComponent<Image>().enabled);
+		Transform spinner = At("HUD/Reloading").transform;
+		Assert.True(spinner.GetComponent<Image>().enabled);
+		float z = spinner.eulerAngles.z;
+		Frames(10);
+		Assert.Equal(z + 10, spinner.eulerAngles.z, 1);
 		Seconds(2);
 		Assert.False(At("HUD/Reloading").GetComponent<Image>().enabled);
+		EngineHost.Key(KeyCode.G);
+		Assert.Equal("2", TextAt("HUD/Grenades"));
 		GameObject crosshair = WeaponManager.instance.GetComponent<WeaponCrosshair>().crosshair;
 		EngineHost.Key(KeyCode.Tab);
 		Assert.False(crosshair.activeSelf);
@@ -120,9 +125,9 @@ public class PlayerAndUiTests : ArenaPlay
 	}
 
 	// E4: in the Arena one crate of three shows, a zombie shot dead leaves a ragdoll in its skin and the end of a one-minute round
-	// counts down to the restart; back in the lobby "Connected" hides after 3 s, the chosen menu button lights up and the last one
-	// dims, a room row lights up under the pointer, a popup hides after its time, and the version popup's Update opens the link
-	// and quits. (The lobby's random music is in LobbyTests.)
+	// counts down from 10, a second a step, to 1 and the restart; back in the lobby "Connected" hides after 3 s, the chosen menu
+	// button lights up and the last one dims, a room row lights up under the pointer, a popup hides after its time, and the version
+	// popup's Update opens the link and quits. (The lobby's random music is in LobbyTests.)
 	[Fact]
 	public void UiPartsInTheArenaAndTheLobby()
 	{
@@ -140,11 +145,15 @@ public class PlayerAndUiTests : ArenaPlay
 		Hold(KeyCode.Mouse0, 0.4f);
 		Assert.True(zombie == null);
 		Assert.Equal(skin, Object.FindObjectOfType<RagdollController>().GetComponent<ZombieRagdollTexturizer>().headMesh.material.mainTexture.name);
-		Seconds(60);
-		int left = int.Parse(TextAt("Canvas/WinScreen/RestartTimer"));
-		Seconds(1);
-		Assert.Equal(left - 1, int.Parse(TextAt("Canvas/WinScreen/RestartTimer")));
-		Seconds(10);
+		Seconds(58);
+		for (int i = 0; i < 100 && EngineHost.Find("Canvas/WinScreen") == null; i++) Frames(1);
+		Seconds(0.9f);
+		Assert.Equal("10", TextAt("Canvas/WinScreen/RestartTimer"));
+		Seconds(0.2f);
+		Assert.Equal("9", TextAt("Canvas/WinScreen/RestartTimer"));
+		Seconds(8);
+		Assert.Equal("1", TextAt("Canvas/WinScreen/RestartTimer"));
+		Seconds(2);
 		EngineHost.Key(KeyCode.Tab);
 		Click("Canvas/Menu/Leave");
 		Seconds(1.5f);

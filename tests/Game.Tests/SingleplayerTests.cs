@@ -138,24 +138,26 @@ public class SingleplayerTests : Play
 		Assert.Null(EngineHost.Find("HUD/WinScreen"));
 	}
 
-	// D3: a zombie in sight comes for the player and bites; shot, it flinches, then dies into a ragdoll with its skin; kills make a streak.
+	// D3: a zombie in sight comes for the player (turned to it) and bites; shot where it bites, at the player's left front, it
+	// flinches, then dies into a ragdoll with its skin; kills make a streak.
 	[Fact]
 	public void ZombieBitesFlinchesAndDiesIntoItsSkin()
 	{
 		Begin("Kills");
 		Seconds(3.1f);
 		AI zombie = Ais()[0];
-		zombie.transform.position = Me.position + new Vector3(0.2f, 0, 6);
+		zombie.transform.position = Me.position + new Vector3(-2.5f, 0, 5.4f);
+		Me.rotation = Quaternion.Euler(0, -25, 0);
 		Frames(2);
 		Assert.Equal(AI.States.Attack, zombie.state);
 		Assert.Same(Me.gameObject, zombie.objectToAttack);
 		Seconds(3.5f);
 		Assert.True(int.Parse(TextAt("HUD/Health")) < 100);
 		string skin = zombie.GetComponent<randomTexture>().headMesh.material.mainTexture.name;
-		zombie.transform.position = Me.position + new Vector3(0.2f, 0, 6);
 		EngineHost.KeyDown(KeyCode.Mouse0);
 		for (int i = 0; i < 50 && zombie.health == 100; i++) Frames(1);
 		Assert.Equal(AI.States.nul, zombie.state);
+		Me.rotation = Quaternion.identity;
 		Shoot(zombie);
 		Assert.True(zombie == null);
 		Assert.Equal(skin, Object.FindObjectOfType<RagdollController>().GetComponent<randomTexture>().headMesh.material.mainTexture.name);

@@ -102,8 +102,11 @@ public static partial class Scenes
 			connect.oldLoadout = new List<Weapon>();
 			// The Singleplayer menu's first visit picks its locks by this (the first enemy type).
 			connect.enemyType = "Zombies";
-			// Bots per player in multiplayer rooms (nothing on the create screen sets it).
+			// The match settings that no menu sets: bots per player in multiplayer rooms and AI alive at once in single
+			// player, objects to find (of 5 hiding spots), minutes to survive.
 			connect.maxAi = 2;
+			connect.objectsToFind = 3;
+			connect.MatchTime = 1;
 			connect.allMaps = new List<ConnectMenu.AllMaps> { new ConnectMenu.AllMaps { mapName = Boot.MultiplayerMap, mapPreview = new Texture2D(256, 128) { name = Boot.MultiplayerMap } } };
 		}
 		if (!Authentication.instance)

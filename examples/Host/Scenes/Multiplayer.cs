@@ -87,10 +87,12 @@ public static class Rigs
 	static WeaponScript Gun(Transform hands, string name, WeaponScript.gunType type, string shot)
 	{
 		GameObject g = Kit.Obj(name, hands);
-		g.AddComponent<Animation>();
+		Animation clips = g.AddComponent<Animation>();
 		WeaponAnimation anim = g.AddComponent<WeaponAnimation>();
 		anim.runClip = new AnimationClip { name = name + "Run" };
 		anim.idleClip = new AnimationClip { name = name + "Idle" };
+		clips.AddClip(anim.runClip, anim.runClip.name);
+		clips.AddClip(anim.idleClip, anim.idleClip.name);
 		WeaponScript w = g.AddComponent<WeaponScript>();
 		w.weaponName = name;
 		w.GunType = type;
@@ -224,7 +226,6 @@ public static partial class Scenes
 		rmm.healthText = Kit.Text("Health", hud.transform);
 		rmm.weaponsAvailableGrid = Kit.Ui("Weapons", hud.transform);
 		rmm.weaponsAvailableGrid.AddComponent<GridLayoutGroup>();
-		Kit.Image("Reloading", hud.transform).gameObject.AddComponent<ReloadingSpriteBehaviour>();
 		ui.nadeCount = Kit.Text("Nades", hud.transform, "3");
 		Button nade = Kit.Button("ThrowNade", hud.transform, "Throw grenade");
 		nade.onClick.AddListener(nade.gameObject.AddComponent<CrossPlatformNadeButton>().Throw);
@@ -419,7 +420,7 @@ public static partial class Scenes
 		Rigs.Prop("WaveSign", new Vector3(-70, 1, 0)).AddComponent<DisableIfNotGameMode>();
 		Rigs.Prop("TeamFlags", new Vector3(70, 1, 0)).AddComponent<DisableIfGame>().gameMode = "DM";
 		MultiplayerObjectMover mover = Kit.Obj<MultiplayerObjectMover>("SupplyDrop");
-		mover.obj = Rigs.Prop("SupplyCrate", new Vector3(20, 1, 70));
+		mover.obj = Rigs.Prop("SupplyCrate", new Vector3(50, 1, 70));
 		mover.spawns = Points("SupplySpots", new Vector3(20, 1, 70), new Vector3(-40, 1, 70));
 	}
 }

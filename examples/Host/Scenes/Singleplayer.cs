@@ -72,11 +72,6 @@ public static partial class Scenes
 			map.tickIcon = Kit.Text("Tick", slot.transform, "Selected").gameObject;
 		}
 
-		// The match settings that no menu sets, on the kept ConnectMenu: AI alive at once, objects to find (of 5 hiding spots), minutes to survive.
-		ConnectMenu.instance.maxAi = 3;
-		ConnectMenu.instance.objectsToFind = 3;
-		ConnectMenu.instance.MatchTime = 1;
-
 		Kit.Button("Start", t, "Start", menu.StartMatch);
 		if (File.Exists(SaveFile)) Kit.Button("Resume", t, "Resume the saved game", () => Resume(menu));
 		Kit.Button("UnlockAll", t, "Unlock all modes", menu.UnlockAllMode).gameObject.AddComponent<DemoRequirement>().Requirement = "Full version";
@@ -339,7 +334,7 @@ public static partial class Prefabs
 		NavMeshAgent agent = root.AddComponent<NavMeshAgent>();
 		agent.baseOffset = 1f;
 		agent.speed = 2f;
-		agent.stoppingDistance = gunner ? 8f : 1.5f;
+		agent.stoppingDistance = gunner ? 8f : 2f;
 		Animation anim = root.AddComponent<Animation>();
 		BoxCollider body = root.AddComponent<BoxCollider>();
 		body.size = new Vector3(0.8f, 1.5f, 0.8f);
