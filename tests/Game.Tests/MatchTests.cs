@@ -184,8 +184,8 @@ public class MatchTests : ArenaPlay
 		At("Canvas/WinScreen/Lose");
 	}
 
-	// C6: the Shop marker opens the menu: health (the HUD follows the damage and the purchase), ammo and grenades cost their price; Tab closes it. The Guns
-	// marker opens the gun menu, Close closes it.
+	// C6: the Shop marker opens the menu: health (the HUD follows the damage and the purchase), ammo and grenades cost their
+	// price; Tab closes it. The Guns marker opens the gun menu, Close closes it.
 	[Fact]
 	public void ShopSellsHealthAmmoAndGrenadesAndTheGunMenuOpensAndCloses()
 	{

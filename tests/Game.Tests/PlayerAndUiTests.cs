@@ -6,7 +6,8 @@ using Xunit;
 
 public class PlayerAndUiTests : ArenaPlay
 {
-	// E1: the body's clips follow the player (idle, walk, run, jump, crouch), the gun runs along and the hands fire; G switches the flashlight with a click.
+	// E1: the body's clips follow the player (idle, walk, run, jump, crouch), the gun runs along and the hands fire; G switches
+	// the flashlight with a click.
 	[Fact]
 	public void BodyAnimationFollowsThePlayerAndGSwitchesTheFlashlight()
 	{
