@@ -70,8 +70,8 @@ public static class AccountUtility {
         account.IsGuest = true;
         PlayerPrefs.SetInt("GuestLastTime", 1);
 
-        // The underscore fields are set directly so loading does not write back or recompute
-        // gamesLost.
+        // The underscore fields are set directly so loading does not write back; gamesLost is
+        // recomputed from them below.
         if (PlayerPrefs.HasKey("GamesPlayed"))
         {
             account._gamesPlayed = PlayerPrefs.GetInt("GamesPlayed");
@@ -96,8 +96,9 @@ public static class AccountUtility {
         {
             account._experience = PlayerPrefs.GetFloat("Experience");
         }
-        // Saved GamesWon is reset to zero after being read into the account.
-        PlayerPrefs.SetInt("GamesWon", 0);
+        // Saved GamesWon is written back as read, so the next launch loads the same wins.
+        PlayerPrefs.SetInt("GamesWon", account._gamesWon);
+        account._gamesLost = account._gamesPlayed - account._gamesWon;
 
         if (PlayerPrefs.HasKey("ZombieKills"))
         {

@@ -136,7 +136,7 @@ public class Authentication : MonoBehaviour
                         {
                             WWWForm form2 = new WWWForm();
                             form2.AddField("username", PlayerPrefs.GetString("username"));
-                            form2.AddField("password", Encryption.Encrypt(PlayerPrefs.GetString("password")));
+                            form2.AddField("password", PlayerPrefs.GetString("password"));
                             WWW www2 = new WWW(NameServer + "login.php", form2);
                             yield return www2;
                             if (string.IsNullOrEmpty(www2.error) && www2.text.Contains("success"))
@@ -250,9 +250,11 @@ public class Authentication : MonoBehaviour
         }
         else
         {
+            // The login screen fills in the stored hash for the saved user; that is sent as it is.
+            string passwordHash = password == PlayerPrefs.GetString("password") ? password : Encryption.Encrypt(password);
             WWWForm form = new WWWForm();
             form.AddField("username", username);
-            form.AddField("password", Encryption.Encrypt(password));
+            form.AddField("password", passwordHash);
             WWW www = new WWW(NameServer + "login.php", form);
             yield return www;
             if (!string.IsNullOrEmpty(www.error))
@@ -280,7 +282,7 @@ public class Authentication : MonoBehaviour
                         {
                             WWWForm form2 = new WWWForm();
                             form2.AddField("username", PlayerPrefs.GetString("username"));
-                            form2.AddField("password", Encryption.Encrypt(PlayerPrefs.GetString("password")));
+                            form2.AddField("password", PlayerPrefs.GetString("password"));
                             WWW www2 = new WWW(NameServer + "login.php", form2);
                             yield return www2;
                             if (string.IsNullOrEmpty(www2.error) && www2.text.Contains("success"))
@@ -361,7 +363,7 @@ public class Authentication : MonoBehaviour
                         }
                         PlayerPrefs.SetInt("GuestLastTime", 0);
                         PlayerPrefs.SetString("username", MyAccount.username);
-                        PlayerPrefs.SetString("password", password);
+                        PlayerPrefs.SetString("password", passwordHash);
                         yield return new WaitForSeconds(0.2f);
                         if (!IsValidEmail(username))
                         {
@@ -478,6 +480,10 @@ public class Authentication : MonoBehaviour
                 if (www.text != "Unsuccessful.")
                 {
                     Feedback.ShowPopup("We have sent you a recovery email please check your inbox/spam folders.", 2f);
+                }
+                else
+                {
+                    Feedback.ShowPopup("We could not find an account with that email address.", 2f);
                 }
             }
         }

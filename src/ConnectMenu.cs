@@ -84,7 +84,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		bool hasSavedLoadout = false;
 		int maxLoadoutSize = 4;
 		for (int i = 0; i < GameResources.instance.GameWeapons.Count; i++) {
-			if (Loadout.Count < maxLoadoutSize && PlayerPrefs.GetInt("loadoutslot_" + i) != -1) {
+			if (Loadout.Count < maxLoadoutSize && PlayerPrefs.GetInt("loadoutslot_" + i, -1) != -1) {
 				Loadout.Add(GameResources.instance.GameWeapons[i]);
 				hasSavedLoadout = true;
 			}
@@ -180,7 +180,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		RoomOptions roomOptions = new RoomOptions();
 		roomOptions.maxPlayers = (byte)maxPlayersOptions[maxPlayers];
 		roomOptions.isOpen = true;
-		roomOptions.isVisible = false;
+		roomOptions.isVisible = true;
 		roomOptions.customRoomProperties = roomProperties;
 		roomOptions.customRoomPropertiesForLobby = lobbyProperties;
 		if (gameMode == "Survival") {
@@ -259,11 +259,19 @@ public class ConnectMenu : Photon.MonoBehaviour {
 	void OnPhotonJoinRoomFailed() {
 		print("Failed on connecting to room");
 		connectingToRoom = false;
+		if (oldLoadout.Count != 0) {
+			Loadout = new List<Weapon>(oldLoadout);
+			oldLoadout.Clear();
+		}
 	}
 
 	void OnPhotonCreateRoomFailed() {
 		print("Failed on creating room");
 		connectingToRoom = false;
+		if (oldLoadout.Count != 0) {
+			Loadout = new List<Weapon>(oldLoadout);
+			oldLoadout.Clear();
+		}
 	}
 
 	void OnPhotonPlayerConnected() {

@@ -25,9 +25,9 @@ public class IntegerSettingController : MonoBehaviour
         {
             if (ConnectMenu.instance.gameMode == "Survival" || ConnectMenu.instance.gameMode == "YouVsBots")
             {
-                // Survival and YouVsBots cap the player index at 3, whatever the length of the
-                // option list.
-                if (ConnectMenu.instance.maxPlayers + 1 <= 3)
+                // Survival and YouVsBots cap the player index at 2 (Update steps a higher one down),
+                // whatever the length of the option list.
+                if (ConnectMenu.instance.maxPlayers + 1 <= 2)
                 {
                     ConnectMenu.instance.maxPlayers += 1;
                 }

@@ -29,13 +29,14 @@ public class ListHandlerAiToKill : MonoBehaviour {
         }
 
 
-        // Throws on an empty numbers array, even though the branch above handles an empty array
-        // for the text.
+        // An empty numbers array leaves the kill target as it is, as the branch above leaves the text empty.
+        if (numbers.Length != 0)
         ConnectMenu.instance.zombiesToKill = numbers[index];
     }
 
     void OnEnable()
     {
+        if (numbers.Length != 0)
         ConnectMenu.instance.zombiesToKill = numbers[index];
     }
 

@@ -236,7 +236,7 @@ public class MenuButton : MonoBehaviour, IPointerClickHandler {
                 if (Save.Instance) {
                     ConnectMenu.instance.zombiesToKill = Save.Instance.aiToKill;
                     ConnectMenu.instance.MatchTime = Save.Instance.matchTimeInSeconds / 60;
-                    DalvoMex.Utilities.Unity.Singleton.Singleton<AiSpawner>.Instance.matchTimeInSeconds = Save.Instance.matchTimeInSeconds / 60;
+                    DalvoMex.Utilities.Unity.Singleton.Singleton<AiSpawner>.Instance.matchTimeInSeconds = Save.Instance.matchTimeInSeconds;
                     ConnectMenu.instance.maxAi = Save.Instance.maxAi;
                     ConnectMenu.instance.objectsToFind = Save.Instance.numberOfCollectibleObjectsToSpawn;
                     

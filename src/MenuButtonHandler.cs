@@ -13,8 +13,9 @@ public class MenuButtonHandler : MonoBehaviour {
 
 	public void SetButton(MenuButton origin) {
 		MenuButtonProperty existing = ActiveButtons.Find(b => b.kind == origin.kind);
-		if(existing != null && existing.button != null) {
-			existing.button.SetButtonUnSelected();
+		if(existing != null) {
+			if(existing.button != null)
+				existing.button.SetButtonUnSelected();
 			ActiveButtons.Remove(existing);
 		}
 

@@ -57,8 +57,9 @@ public class MultiplayerChat : Photon.MonoBehaviour {
 
 		GameObject go = Instantiate(chatMessagePrefab, chatScrollRect.content) as GameObject;
 		go.GetComponent<Text>().text = "<color=#" + ColorUtility.ToHtmlStringRGB(teamColor) + ">" + name + "</color>" + "<color=white>" + text + "</color>";
-		if (chatScrollRect.content.childCount == Mathf.FloorToInt(chatScrollRect.content.rect.height / chatMessagePrefab.GetComponent<RectTransform>().rect.height) + 1) {
-			Destroy(chatScrollRect.content.GetChild(0).gameObject);
+		int tooMany = Mathf.FloorToInt(chatScrollRect.content.rect.height / chatMessagePrefab.GetComponent<RectTransform>().rect.height) + 1;
+		if (chatScrollRect.content.childCount >= tooMany) {
+			Destroy(chatScrollRect.content.GetChild(chatScrollRect.content.childCount - tooMany).gameObject);
 		}
 	}
 

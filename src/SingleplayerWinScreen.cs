@@ -18,24 +18,28 @@ public class SingleplayerWinScreen : Singleton<SingleplayerWinScreen>
     public GameObject submitScoreLoginObj;
     public GameObject submittedPopup;
 
+    bool started;
+
     void Start()
     {
         // Hidden at start; each later enable runs SubmitScore through OnEnable.
         if(Instance)
         gameObject.SetActive(false);
-
+        started = true;
     }
 
     //Update all the users stats
     void OnEnable()
     {
+        // The enable as the scene loads comes before Start hides the screen: no game has ended yet.
+        if (started)
         SubmitScore();
     }
 
     public void SubmitScore()
     {
-        // Assigned, not added: kills are spawned minus still alive, e.g. 20 - 3 = 17.
-        Authentication.instance.MyAccount.zombieKills = AiSpawner.Instance.aiSpawned - AiSpawner.Instance.aiAlive.Count;
+        // Added to the lifetime total: this game's kills are spawned minus still alive, e.g. 20 - 3 = 17.
+        Authentication.instance.MyAccount.zombieKills += AiSpawner.Instance.aiSpawned - AiSpawner.Instance.aiAlive.Count;
         
             if (!SinglePlayerGameManager.Instance.wonGame)
             {

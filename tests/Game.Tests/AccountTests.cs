@@ -55,6 +55,7 @@ public class AccountTests : Play
 		Assert.Equal(me.Split('@')[0], At("Canvas/Lobby/User/Name").GetComponent<InputField>().text);
 		Assert.StartsWith("Rank: #", TextAt("Canvas/Lobby/User/Rank"));
 		Assert.Contains(Rows(), r => r.Username.text == me);
+		Assert.NotEqual("pw", PlayerPrefs.GetString("password"));
 	}
 
 	// The device's account keeps its progress on the server: the merge takes its own values when they equal the device's.
@@ -105,8 +106,10 @@ public class AccountTests : Play
 		PlayerPrefs.SetString("username", "kim@test.example");
 		PlayerPrefs.SetInt("Level", 4);
 		PlayerPrefs.SetFloat("Experience", 30f);
+		PlayerPrefs.SetInt("GamesWon", 3);
 		Boot.LoadLogin();
 		Click("Canvas/Login/Main/Guest");
+		Assert.Equal(3, PlayerPrefs.GetInt("GamesWon")); // for the next start
 		Assert.Null(EngineHost.Find("Canvas/Login"));
 		Assert.Equal(new[] { "kim", "30", "4" }, new[] { "Username", "Experience", "Level" }.Select(t => TextAt("Canvas/Welcome/Window/" + t)));
 	}
@@ -174,6 +177,9 @@ public class AccountTests : Play
 		Assert.Equal("LOGIN", EngineHost.SceneName);
 		Assert.True(Authentication.instance.MyAccount.IsGuest);
 		Assert.Equal(me, At("Canvas/Login/Main/Username").GetComponent<InputField>().text);
+		Click("Canvas/Login/Main/Login"); // with the remembered password
+		Seconds(1);
+		Assert.Equal(me, Authentication.instance.MyAccount.username);
 	}
 
 	[Fact]
@@ -186,7 +192,7 @@ public class AccountTests : Play
 		Assert.Equal("Incorrect Credentials", LogIn(me, "wrong"));
 		Type("Canvas/Login/Main/RecoverEmail", NewAddress());
 		Click("Canvas/Login/Main/Recover");
-		Assert.Null(EngineHost.Find("Feedback/Popup"));
+		Assert.Equal("We could not find an account with that email address.", TextAt("Feedback/Popup/Text"));
 		Type("Canvas/Login/Main/RecoverEmail", "kim");
 		Click("Canvas/Login/Main/Recover");
 		Assert.Equal("Please enter a valid email address!", TextAt("Feedback/Popup/Text"));

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class LobbyTests : Play
 {
@@ -63,6 +64,9 @@ public class LobbyTests : Play
 		Assert.Equal("10", TextAt("Canvas/Lobby/Create/MaxPlayers/Value"));
 		Click("Canvas/Lobby/Create/Modes/Survival");
 		Assert.Equal("4", TextAt("Canvas/Lobby/Create/MaxPlayers/Value"));
+		Click("Canvas/Lobby/Create/MaxPlayers/More");
+		Click("Canvas/Lobby/Create/MaxPlayers/More");
+		Assert.Equal("6", TextAt("Canvas/Lobby/Create/MaxPlayers/Value")); // the most for bots
 		Click("Canvas/Lobby/Create/Modes/DM");
 		Type("Canvas/Lobby/Create/Name", "Duel");
 		Type("Canvas/Lobby/Create/Password", "pw");
@@ -71,6 +75,7 @@ public class LobbyTests : Play
 		Click("Canvas/Lobby/Create/Create");
 		Room room = PhotonNetwork.room;
 		Assert.Equal("Duel: DM", room.name);
+		Assert.Contains(room, PhotonNetwork.GetRoomList()); // listed for others to find
 		Assert.Equal(8, room.maxPlayers);
 		Assert.Equal(new object[] { "Arena", 10, "DM", "pw" }, new[] { "MapName", "RoundDuration", "GameMode", "Password" }.Select(k => room.customProperties[k]));
 		Assert.Equal("Ace", PhotonNetwork.player.name);
@@ -122,6 +127,18 @@ public class LobbyTests : Play
 		Assert.Equal(new[] { "Rifle", "Shotgun", "Pistol" }, ConnectMenu.instance.Loadout.Select(w => w.Name));
 		Click("Canvas/Lobby/Menu/Loadout");
 		Assert.Equal("Sniper: left out", TextAt("Canvas/Lobby/Loadout/Sniper"));
+	}
+
+	// B6: with no loadout saved yet, the loadout is the guns marked to be added on the first start.
+	[Fact]
+	public void FirstStartTakesTheGunsMarkedForIt()
+	{
+		Boot.LoadLogin();
+		GameResources.instance.GameWeapons[0].AddOnStart = false;
+		Object.Destroy(ConnectMenu.instance.gameObject); // the game starts anew with the same guns
+		Frames(1);
+		Enter();
+		Assert.Equal(new[] { "Shotgun", "Sniper", "Pistol" }, ConnectMenu.instance.Loadout.Select(w => w.Name));
 	}
 
 	[Fact]

@@ -70,6 +70,7 @@ public class WeaponManagerTests : ArenaPlay
 	[Fact]
 	public void KeepsKnifeGrenadeAndTheLoadoutOnly()
 	{
+		foreach (int i in new[] { 0, 2, 3 }) PlayerPrefs.SetInt("loadoutslot_" + i, i);
 		PlayerPrefs.SetInt("loadoutslot_1", -1);
 		Enter();
 		Assert.Equal(new[] { "Knife", "Grenade", "Rifle", "Sniper", "Pistol" }, Hands.allWeapons.Select(w => w.weaponName));

@@ -218,11 +218,12 @@ public class SingleplayerTests : Play
 		Assert.Equal("Singleplayer menu", EngineHost.SceneName);
 	}
 
-	// D6: a saved kill game resumes with its points, kills and clock; the last kill wins, the win screen shows the kills and the
-	// best time, the next map opens for the mode, and Next map goes on there with the saved settings (the save is used up).
+	// D6: a saved kill game resumes with its points, kills and clock; the last kill wins (one game won, its kills added to the
+	// account's), the win screen shows the kills and the best time, the next map opens for the mode, and Next map goes on there with the saved settings (the save is used up).
 	[Fact]
 	public void ResumedSaveWinsAndGoesOnToTheNextMap()
 	{
+		PlayerPrefs.SetInt("ZombieKills", 5); // from earlier games
 		var save = new XmlSaveData { levelName = Boot.SingleplayerMap, spGameMode = "SpKills", enemyType = "Zombies", spanTime = 125, maxAi = 3, kills = 9, aiToKill = 10, killRemain = 1, upgradePoints = 1500 };
 		using (FileStream f = File.Create(Scenes.SaveFile)) new XmlSerializer(typeof(XmlSaveData)).Serialize(f, save);
 		try
@@ -239,7 +240,8 @@ public class SingleplayerTests : Play
 		Assert.Equal("Mission complete", TextAt("HUD/Result/Won"));
 		Assert.Equal("Kills: 10", TextAt("HUD/Result/Kills"));
 		Assert.StartsWith("Your best time: 02:0", TextAt("HUD/Result/BestTime"));
-		Assert.Equal(10, Authentication.instance.MyAccount.zombieKills);
+		Assert.Equal(15, Authentication.instance.MyAccount.zombieKills);
+		Assert.Equal(new[] { 1, 1, 0 }, new[] { Authentication.instance.MyAccount.gamesPlayed, Authentication.instance.MyAccount.gamesWon, Authentication.instance.MyAccount.deaths });
 		Assert.EndsWith("Depot;", PlayerPrefs.GetString("ZombiesSpKillsUnlockedMaps"));
 		Click("HUD/WinScreen/NextMap");
 		Assert.Equal(Boot.SingleplayerMap2, EngineHost.SceneName);

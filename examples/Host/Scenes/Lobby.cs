@@ -307,7 +307,8 @@ public class ClickMessage : MonoBehaviour, IPointerClickHandler
 }
 
 // A gun on the loadout screen (that screen's script is not in src/): a click takes it out of ConnectMenu's loadout or puts it
-// back, and saves that as ConnectMenu.Start reads it on the next start (loadoutslot_i: -1 for a gun left out).
+// back, and saves every gun's slot as ConnectMenu.Start reads them on the next start (loadoutslot_i: -1 for a gun left
+// out, as a slot never saved reads).
 public class LoadoutSlot : MonoBehaviour, IPointerClickHandler
 {
 	public int index;
@@ -320,7 +321,8 @@ public class LoadoutSlot : MonoBehaviour, IPointerClickHandler
 	{
 		bool had = ConnectMenu.instance.Loadout.Remove(Gun);
 		if (!had) ConnectMenu.instance.Loadout.Add(Gun);
-		PlayerPrefs.SetInt("loadoutslot_" + index, had ? -1 : index);
+		for (int i = 0; i < GameResources.instance.GameWeapons.Count; i++)
+			PlayerPrefs.SetInt("loadoutslot_" + i, ConnectMenu.instance.Loadout.Contains(GameResources.instance.GameWeapons[i]) ? i : -1);
 	}
 }
 
