@@ -395,7 +395,7 @@ public class AI : MonoBehaviour
 
     IEnumerator ToggleAttack()
     {
-        yield return new WaitForSeconds(GetClip("Attack").animationClip.length + 0.1f);
+        yield return new WaitForSeconds(attackClip.animationClip.length + 0.1f);
         isAttacking = false;
     }
 
@@ -418,6 +418,7 @@ public class AI : MonoBehaviour
     public WalkClip[] walkClips;
     public AttackClip[] attackClips;
     WalkClip walkClip;
+    AttackClip attackClip;
 
     float defaultSpeed;
 
@@ -426,8 +427,9 @@ public class AI : MonoBehaviour
         if (id == "Attack")
         {
             // Picking the attack clip also sets secondsToDoAttack, which DoAttack and Escape read
-            // afterwards.
+            // afterwards, and attackClip, whose length ToggleAttack waits.
             AttackClip rc = attackClips[UnityEngine.Random.Range(0, attackClips.Length)];
+            attackClip = rc;
             secondsToDoAttack = rc.secondsToDoAttack;
             return rc;
         }
@@ -458,12 +460,12 @@ public class AI : MonoBehaviour
 
     void CrossFade(string clipName)
     {
-        // Every call to GetClip("Attack") can pick a different random AttackClip. The wrap mode,
-        // speed and clip name here may therefore come from different entries when more than one
-        // attack clip exists.
-        animation[GetClip(clipName).animationClip.name].wrapMode = GetClip(clipName).wrapMode;
-        animation[GetClip(clipName).animationClip.name].speed = GetClip(clipName).speed;
-        animation.CrossFade(GetClip(clipName).animationClip.name);
+        // Every call to GetClip("Attack") can pick a different random AttackClip, so the clip is
+        // looked up once and the wrap mode, speed and name all come from that entry.
+        Clip clip = GetClip(clipName);
+        animation[clip.animationClip.name].wrapMode = clip.wrapMode;
+        animation[clip.animationClip.name].speed = clip.speed;
+        animation.CrossFade(clip.animationClip.name);
     }
 
     #endregion
@@ -591,7 +593,8 @@ public class AI : MonoBehaviour
             return;
 
         // The nul state matches neither case in Update's switch, so the enemy freezes until
-        // WaitForReact sets it back to Idle.
+        // WaitForReact sets it back to the state it had (an attack goes on).
+        prevStat = state;
         state = States.nul;
         animation.Stop();
         navMeshAgent.Stop();
@@ -609,7 +612,7 @@ public class AI : MonoBehaviour
     IEnumerator WaitForReact()
     {
         yield return new WaitForSeconds(GetClip("React").animationClip.length / GetClip("React").speed);
-        state = States.Idle;
+        state = prevStat;
         navMeshAgent.Resume();
     }
 

@@ -70,6 +70,7 @@ public class AiSpawner : Singleton<AiSpawner> {
     public int aiToKill;
     [HideInInspector]
     public double refTime;
+    double tesst;
 
     //Some ai which won't be diposed until end of lvl so we can count kills BTW belongs to all spawner modes
     public List<GameObject> aiAlive;
@@ -274,7 +275,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                 }
 
                 //Set it up;
-                currentWaveText.text = "Wave#: " + currentWave + "/" + ((currentWave + zombieWaves.Count) - 1).ToString();
+                currentWaveText.text = "Wave#: " + currentWave + "/" + ((currentWave + (enemyType == "Zombies" ? zombieWaves : humanWaves).Count) - 1).ToString();
 
                 waveUI.SetActive(true);
 
@@ -367,7 +368,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                         return;
                     }
                     else
-                        killNumberOfAiUI.transform.GetChild(0).GetComponent<Text>().text = "Ai remaining: " + (aiSpawned - aiAlive.Count) + "/" + aiToKill;
+                        killNumberOfAiUI.transform.GetChild(0).GetComponent<Text>().text = "Ai remaining: " + (aiToKill - (aiSpawned - aiAlive.Count)) + "/" + aiToKill;
 
                     break;
                 case AiSpawnerStates.SpTime:
@@ -375,7 +376,9 @@ public class AiSpawner : Singleton<AiSpawner> {
 
                     if (Time.timeScale == 0)
                     {
-                        double test = matchTimeInSeconds - (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime));
+                        // tesst is the time left that the last unpaused frame showed; refTime moves on
+                        // with the clock so that it stays left.
+                        double test = tesst;
                         refTime = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - (matchTimeInSeconds - test));
                     }
                     else
@@ -386,7 +389,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                         }
                         else
                         {
-                            double tesst = matchTimeInSeconds - (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime));
+                            tesst = matchTimeInSeconds - (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime));
                             double seconds = Math.Floor(tesst % 60);
                             double minutes = Math.Floor(tesst / 60 % 60);
                             SinglePlayerGameManager.Instance.timeText.GetComponent<Text>().text = string.Format("{0:00}:{1:00}", minutes, seconds);
@@ -408,21 +411,21 @@ public class AiSpawner : Singleton<AiSpawner> {
                     StartCoroutine(SpawnHuman());
 
                 if (_state == AiSpawnerStates.SpKillANumberOfZombies)
-                    killsToFinishText.text = "Kill " + (aiToKill - (aiSpawned - maxAi)).ToString() + " to finish this mission";
+                    killsToFinishText.text = "Kill " + (aiToKill - (aiSpawned - aiAlive.Count)).ToString() + " to finish this mission";
             }
 
         }
         else if (_state == AiSpawnerStates.SpWave)
         {
-            // All three branches compare rounded seconds; the equality branch fires only during
-            // the frames whose rounded elapsed time equals timeBetweenWaves exactly.
+            // All three branches compare rounded seconds; the equality branch fires on the first
+            // frame whose rounded elapsed time equals timeBetweenWaves exactly (firedOnce).
             if (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - lastTimeWaveEnded) < timeBetweenWaves)
             {
                 timeBetweenWavesCountdownText.gameObject.SetActive(true);
                 timeBetweenWavesCountdownText.text = "The next wave begins in " + ((timeBetweenWaves) - Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - lastTimeWaveEnded)) + " seconds.";
                 return;
             }
-            else if (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - lastTimeWaveEnded) == timeBetweenWaves)
+            else if (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - lastTimeWaveEnded) == timeBetweenWaves && !firedOnce)
             {
                 timeBetweenWavesCountdownText.gameObject.SetActive(false);
 
@@ -451,8 +454,8 @@ public class AiSpawner : Singleton<AiSpawner> {
                 }
                 RoomMultiplayerMenu.instance.gameObject.GetComponent<AudioSource>().Play();
 
-                // firedOnce stops the start sound from repeating on every frame of that one-second
-                // window; the next branch resets it.
+                // firedOnce stops the start sound, music and popup from repeating on every frame of
+                // that one-second window; the next branch resets it.
                 if (!firedOnce)
                 {
                     Audio.instance.PlaySound(startWaveSound, 1f, transform.position);
@@ -497,7 +500,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                         lastTimeWaveEnded = Math.Round(DateTime.Now.Subtract(DateTime.MinValue).TotalSeconds);
                         currentWave++;
 
-                        Audio.instance.PlaySound(startWaveSound, 1f, transform.position);
+                        Audio.instance.PlaySound(endWaveSound, 1f, transform.position);
                         RoomMultiplayerMenu.instance.gameObject.GetComponent<AudioSource>().Stop();
 
                     }

@@ -160,7 +160,7 @@ public class Bullet : MonoBehaviour
                     // rewards.
                     if (hit.transform.gameObject.name == "Bone.003")
                     {
-                        if (ai.health >= 0)
+                        if (ai.health > 0)
                         {
                             // The kill is predicted from this client's copy of health before the
                             // RPC lands, so kill rewards are granted only on the shooting client.
@@ -214,7 +214,7 @@ public class Bullet : MonoBehaviour
                     }
                     else
                     {
-                        if (ai.health >= 0)
+                        if (ai.health > 0)
                         {
                             if (ai.health - aiDamage <= 0)
                             {
@@ -324,7 +324,7 @@ public class Bullet : MonoBehaviour
 
 
         // The next ray starts from where the bullet was drawn this frame.
-        oldPos = transform.position;
+        oldPos = newPos;
         transform.position = newPos;
     }
 }

@@ -201,8 +201,8 @@ public class CharacterAnimation : MonoBehaviour
 		{
 			animationForHands = "Pistol_Idle";
 		}
-		// Any exception in the body-pose selection below is swallowed, so a missing clip or
-		// controller leaves the last clip playing with no error.
+		// An exception in the body-pose selection below (a missing clip or controller) is logged,
+		// and the last clip keeps playing.
 		try
 		{
 			if (m_Animation != null && Animations != null)
@@ -331,8 +331,9 @@ public class CharacterAnimation : MonoBehaviour
 				}
 			}
 		}
-		catch
+		catch (Exception e)
 		{
+			Debug.LogException(e);
 		}
 	}
 

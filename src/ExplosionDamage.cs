@@ -68,10 +68,14 @@ public class ExplosionDamage : MonoBehaviour
                 else if (hit.transform.root.GetComponent<AI>())
                 {
                     AI ai = hit.transform.root.GetComponent<AI>();
+                    // Dead AI (or a second collider of one just killed) are skipped, as bots are.
+                    if (ai.health <= 0)
+                        continue;
                     if (ai.health - (int)damagePercent <= 0)
                     {
                         ai.ApplyDamage((int)damagePercent);
                         SinglePlayerGameManager.Instance.upgradePoints += ai.KillReward;
+                        AiSpawner.Instance.aiAlive.Remove(hit.transform.root.gameObject);
                     }
                     else
                     {

@@ -129,9 +129,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
         {
             var playerDamage = FindObjectOfType<SinglePlayerDamage>();
 
-            // This checks IngameInterface points even though the single-player branch charges
-            // SinglePlayerGameManager below.
-            if (IngameInterface.instance.upgradePoints - m_costOfHp < -0.1f)
+            if (SinglePlayerGameManager.Instance.upgradePoints - m_costOfHp < -0.1f)
             {
                 Feedback.ShowPopup(("You need $" + m_costOfHp) + " to buy full hp.", 3);
                 return;

@@ -208,10 +208,10 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
     [PunRPC]
     void WaveStarted(int i)
     {
-        // Guards the index, since the master removes finished waves from zombieWaves.
-        if (zombieWaves.Count > currentWave - 1)
+        // The master removes finished waves from zombieWaves, so its current wave is index 0.
+        if (zombieWaves.Count > (PhotonNetwork.isMasterClient ? 0 : currentWave - 1))
         {
-            GetComponent<AudioSource>().clip = zombieWaves[currentWave - 1].sound;
+            GetComponent<AudioSource>().clip = zombieWaves[PhotonNetwork.isMasterClient ? 0 : currentWave - 1].sound;
             GetComponent<AudioSource>().Play();
         }
     }
@@ -230,8 +230,7 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
             return;
 
         // Times are rounded to whole seconds. The wave-start branch matches only while the elapsed
-        // second equals timeBetweenWaves; firedOnce stops its start sound from repeating within
-        // that second.
+        // second equals timeBetweenWaves; firedOnce lets it run once within that second.
         if (Math.Round(PhotonNetwork.time - lastTimeWaveEnded) < timeBetweenWaves)
         {
             timeBetweenWavesCountdownText.gameObject.SetActive(true);
@@ -247,7 +246,7 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
                 return;
             }
         }
-        else if (Math.Round(PhotonNetwork.time - lastTimeWaveEnded) == timeBetweenWaves)
+        else if (Math.Round(PhotonNetwork.time - lastTimeWaveEnded) == timeBetweenWaves && !firedOnce)
         {
             if (currentWave == 1)
             {
@@ -303,9 +302,9 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
         if (PhotonNetwork.isMasterClient && !RoomMultiplayerMenu.instance.roundEnded)
         {
             // Spawns at most one AI per frame, and only while the alive count is below maxAi × the
-            // player count.
-            if (aiAlive.Count != ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount &&
-                ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount > aiAlive.Count)
+            // player count, limited to maxAILimit.
+            if (aiAlive.Count != Math.Min(ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount, maxAILimit) &&
+                Math.Min(ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount, maxAILimit) > aiAlive.Count)
             {
                 int remaining = 0;
 
@@ -334,7 +333,7 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
                         gameObject.GetPhotonView().RPC("SetCurrentWave", PhotonTargets.AllBuffered, currentWave + 1,
                             Math.Round(PhotonNetwork.time));
                         gameObject.GetPhotonView().RPC("Respawn", PhotonTargets.AllViaServer);
-                        Audio.instance.PlaySound(startWaveSound, 1, transform.position);
+                        Audio.instance.PlaySound(endWaveSound, 1, transform.position);
                     }
                 }
                 else if (zombieWaves[0].Ai.Count != 0)

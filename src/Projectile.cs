@@ -84,12 +84,14 @@ public class Projectile : MonoBehaviour
         transform.DetachChildren();
         if (gameObject.GetPhotonView())
         {
-            // Only the owner destroys a networked projectile. Other copies still spawn their own
-            // local explosion.
+            // Only the owner destroys a networked projectile for everyone. Other copies still spawn
+            // their own local explosion and then remove themselves here.
             if (gameObject.GetPhotonView().isMine)
             {
                 PhotonNetwork.Destroy(gameObject);
             }
+            else
+                Destroy(gameObject);
         }
         else
         {

@@ -168,12 +168,16 @@ public class MatchTests : ArenaPlay
 		Assert.True(Room.roomCamera.activeSelf && !Room.roundEnded);
 		Seconds(10);
 		Assert.Equal("Wave 1: they come", TextAt("Canvas/WaveHud/WaveMessage"));
+		Assert.Single(PhotonServer.Buffered, b => b.method == "WaveStarted");
 		Assert.NotNull(Room.Player);
 		Assert.Equal(2, Bots.Count);
 		KillBots(3);
 		Frames(2);
 		Assert.Equal("Wave#: 2/2", TextAt("Canvas/WaveHud/Wave"));
+		MultiplayerWaveManager.instance.maxAILimit = 1; // under maxAi per player for two
 		Seconds(10);
+		Frames(5);
+		Assert.Single(Bots);
 		KillBots(5);
 		Frames(1);
 		Assert.Equal("Your Team Won!", TextAt("Canvas/WinScreen/WinText"));

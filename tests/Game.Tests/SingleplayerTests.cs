@@ -151,7 +151,18 @@ public class SingleplayerTests : Play
 		Frames(2);
 		Assert.Equal(AI.States.Attack, zombie.state);
 		Assert.Same(Me.gameObject, zombie.objectToAttack);
-		Seconds(3.5f);
+		// Three attack clips: each swing plays at its clip's speed and bites at its clip's wind-up.
+		Animation anim = zombie.GetComponent<Animation>();
+		AttackClip Swing(string n, float speed, float at) { anim.AddClip(new AnimationClip { name = n }, n); return new AttackClip { animationClip = anim[n].clip, speed = speed, secondsToDoAttack = at }; }
+		zombie.attackClips = new[] { Swing("Lunge", 2, 0.2f), Swing("Claw", 3, 0.5f), Swing("Maul", 4, 0.8f) };
+		AttackClip swing = null;
+		for (int f = 0, since = 0, hp = 100, bites = 0; f < 500 && bites < 3; f++, since++)
+		{
+			Frames(1);
+			AttackClip started = Array.Find(zombie.attackClips, c => c.animationClip.name == anim.playing);
+			if (started != null) { swing = started; since = 0; Assert.Equal(swing.speed, anim[anim.playing].speed); anim.Stop(); }
+			if (int.Parse(TextAt("HUD/Health")) < hp) { hp = int.Parse(TextAt("HUD/Health")); bites++; Assert.InRange(since * EngineHost.Step, swing.secondsToDoAttack - 0.05f, swing.secondsToDoAttack + 0.05f); }
+		}
 		Assert.True(int.Parse(TextAt("HUD/Health")) < 100);
 		string skin = zombie.GetComponent<randomTexture>().headMesh.material.mainTexture.name;
 		EngineHost.KeyDown(KeyCode.Mouse0);
@@ -165,6 +176,16 @@ public class SingleplayerTests : Play
 		Assert.Equal("spree0", TextAt("HUD/KillingSpree"));
 		Shoot(Ais()[0]);
 		Assert.Equal("spree1", TextAt("HUD/KillingSpree"));
+		// A blast pays one kill reward however many of the AI's colliders it reaches, and the AI leaves the alive list.
+		Seconds(3.1f);
+		AI last = Ais()[0];
+		GameObject lastBody = last.gameObject;
+		int points = SinglePlayerGameManager.Instance.upgradePoints + last.KillReward;
+		last.transform.position = Me.position + new Vector3(0, 0, 15);
+		Object.Instantiate(Resources.Load<GameObject>("Explosion"), last.transform.position, Quaternion.identity);
+		Frames(2);
+		Assert.Equal(points, SinglePlayerGameManager.Instance.upgradePoints);
+		Assert.DoesNotContain(AiSpawner.Instance.aiAlive, g => ReferenceEquals(g, lastBody));
 	}
 
 	// D4: E at the ammo box opens its menu: full health and ammo for points; E at the gun locker opens the gun menu.
@@ -186,6 +207,8 @@ public class SingleplayerTests : Play
 		Click("HUD/BuyMenu/Panel/Items/Ammo/Buy");
 		Assert.Equal("30 | 4", TextAt("HUD/Ammo"));
 		Assert.Equal("Upgrade points: 600", TextAt("HUD/Points"));
+		for (int i = 0; i < 3; i++) { Object.FindObjectOfType<SinglePlayerDamage>().DoDamage(10); Click("HUD/BuyMenu/Panel/Items/Health/Buy"); }
+		Assert.Equal("Upgrade points: 100", TextAt("HUD/Points")); // the third is refused: 100 is short of 250
 		Click("HUD/BuyMenu/Close");
 		Me.position = At("Outpost/GunLocker").transform.position - new Vector3(0, 0, 3);
 		Frames(1);
@@ -319,6 +342,13 @@ public class SingleplayerTests : Play
 	{
 		Begin(mode);
 		AiSpawner spawner = AiSpawner.Instance;
+		if (mode == "Waves") // the wave's popup shows once as it starts (a wall-clock second) and hides two seconds later
+		{
+			spawner.timeBetweenWaves = 1;
+			while (EngineHost.Find("HUD/Waves/Message") == null) { Frames(1); Thread.Sleep(5); }
+			Seconds(2.1f);
+			Assert.Null(EngineHost.Find("HUD/Waves/Message"));
+		}
 		spawner.timeBetweenWaves = 0;
 		Assert.False(SinglePlayerGameManager.Instance.gameOver);
 		if (mode == "Time")
@@ -354,10 +384,11 @@ public class SingleplayerTests : Play
 		Assert.Equal(AI.States.Attack, ai.state);
 		Seconds(8);
 		Assert.True(int.Parse(TextAt("HUD/Health")) < 100);
+		ai.transform.position = Me.position + new Vector3(0, 0, 30); // past its aggro radius: only its kept attack brings it on
 		ai.React();
 		Assert.Equal(AI.States.nul, ai.state);
 		Seconds(1.1f);
-		Assert.NotEqual(AI.States.nul, ai.state);
+		Assert.Equal(AI.States.Attack, ai.state);
 		ai.React();
 		Assert.NotEqual(AI.States.nul, ai.state);
 	}
