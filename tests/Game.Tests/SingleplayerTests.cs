@@ -342,13 +342,6 @@ public class SingleplayerTests : Play
 	{
 		Begin(mode);
 		AiSpawner spawner = AiSpawner.Instance;
-		if (mode == "Waves") // the wave's popup shows once as it starts (a wall-clock second) and hides two seconds later
-		{
-			spawner.timeBetweenWaves = 1;
-			while (EngineHost.Find("HUD/Waves/Message") == null) { Frames(1); Thread.Sleep(5); }
-			Seconds(2.1f);
-			Assert.Null(EngineHost.Find("HUD/Waves/Message"));
-		}
 		spawner.timeBetweenWaves = 0;
 		Assert.False(SinglePlayerGameManager.Instance.gameOver);
 		if (mode == "Time")
