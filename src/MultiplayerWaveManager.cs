@@ -209,9 +209,10 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
     void WaveStarted(int i)
     {
         // The master removes finished waves from zombieWaves, so its current wave is index 0.
-        if (zombieWaves.Count > (PhotonNetwork.isMasterClient ? 0 : currentWave - 1))
+        int index = PhotonNetwork.isMasterClient ? 0 : currentWave - 1;
+        if (zombieWaves.Count > index)
         {
-            GetComponent<AudioSource>().clip = zombieWaves[PhotonNetwork.isMasterClient ? 0 : currentWave - 1].sound;
+            GetComponent<AudioSource>().clip = zombieWaves[index].sound;
             GetComponent<AudioSource>().Play();
         }
     }
@@ -303,8 +304,9 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
         {
             // Spawns at most one AI per frame, and only while the alive count is below maxAi × the
             // player count, limited to maxAILimit.
-            if (aiAlive.Count != Math.Min(ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount, maxAILimit) &&
-                Math.Min(ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount, maxAILimit) > aiAlive.Count)
+            int aiCap = Math.Min(ConnectMenu.instance.maxAi * PhotonNetwork.room.playerCount, maxAILimit);
+            if (aiAlive.Count != aiCap &&
+                aiCap > aiAlive.Count)
             {
                 int remaining = 0;
 

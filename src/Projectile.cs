@@ -91,7 +91,9 @@ public class Projectile : MonoBehaviour
                 PhotonNetwork.Destroy(gameObject);
             }
             else
+            {
                 Destroy(gameObject);
+            }
         }
         else
         {
