@@ -96,7 +96,7 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
             }
         }
 
-        StartCoroutine(Awake2());
+        StartCoroutine(WaitForTimeSync());
     }
 
     [PunRPC]
@@ -106,7 +106,7 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
         ConnectMenu.instance.maxAi = max;
     }
 
-    IEnumerator Awake2()
+    IEnumerator WaitForTimeSync()
     {
         // A rounded PhotonNetwork.time of 0 is treated as the clock not yet being synced, so the
         // wave timer is not started until it is nonzero.
@@ -350,27 +350,27 @@ public class MultiplayerWaveManager : Photon.PunBehaviour
 
                     // Used points are removed below and the list is refilled when it empties.
                     int sp = UnityEngine.Random.Range(0, zombieWaves[0].spawnPoints.Count);
-                    int wai = new System.Random(DateTime.Now.Millisecond).Next(0, zombieWaves[0].Ai.Count);
+                    int aiIndex = new System.Random(DateTime.Now.Millisecond).Next(0, zombieWaves[0].Ai.Count);
 
-                    var c = PhotonNetwork.Instantiate(
-                        zombieWaves[0].Ai[wai].prefab.name,
+                    var ai = PhotonNetwork.Instantiate(
+                        zombieWaves[0].Ai[aiIndex].prefab.name,
                         zombieWaves[0].spawnPoints[sp].position,
                         Quaternion.identity,
                         0);
 
-                    aiAlive.Add(c);
+                    aiAlive.Add(ai);
                     aiSpawned++;
                     // Once a type's count reaches 0 it is removed, and an empty Ai list lets the
                     // wave end.
-                    zombieWaves[0].Ai[wai].numberToSpawn--;
+                    zombieWaves[0].Ai[aiIndex].numberToSpawn--;
                     zombieWaves[0].spawnPoints.RemoveAt(sp);
 
-                    if (zombieWaves[0].Ai[wai].numberToSpawn == 0)
+                    if (zombieWaves[0].Ai[aiIndex].numberToSpawn == 0)
                     {
-                        zombieWaves[0].Ai.RemoveAt(wai);
+                        zombieWaves[0].Ai.RemoveAt(aiIndex);
                     }
 
-                    gameObject.GetPhotonView().RPC("AiSpawned", PhotonTargets.AllBuffered, c.GetPhotonView().viewID);
+                    gameObject.GetPhotonView().RPC("AiSpawned", PhotonTargets.AllBuffered, ai.GetPhotonView().viewID);
                 }
             }
         }
