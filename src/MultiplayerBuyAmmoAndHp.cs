@@ -153,7 +153,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
     {
         if (PhotonNetwork.room != null)
         {
-            var weapon = AmmoDisplay.instance.weaponManager;
+            var weaponManager = AmmoDisplay.instance.weaponManager;
 
             if (IngameInterface.instance.upgradePoints - m_costOfAmmo < -0.1f)
             {
@@ -165,7 +165,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
             // Ammo counts as full only when every weapon is at its default clips and has a full
             // magazine. Any one weapon short enables the purchase.
-            foreach (WeaponScript w in weapon.allWeapons)
+            foreach (WeaponScript w in weaponManager.allWeapons)
             {
                 if (w.GunType == WeaponScript.gunType.MACHINE_GUN)
                 {
@@ -205,9 +205,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
                 // GetComponentsInChildren with true also returns inactive weapons, so guns not
                 // currently held get refilled too.
-                WeaponScript[] deactivatedGuns = weapon.GetComponentsInChildren<WeaponScript>(true);
-
-                foreach (var w in deactivatedGuns)
+                foreach (var w in weaponManager.GetComponentsInChildren<WeaponScript>(true))
                 {
                     w.RefillAmmo();
                 }
@@ -221,7 +219,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
         }
         else
         {
-            var weapon = AmmoDisplay.instance.weaponManager;
+            var weaponManager = AmmoDisplay.instance.weaponManager;
 
             if (SinglePlayerGameManager.Instance.upgradePoints - m_costOfAmmo < -0.1f)
             {
@@ -231,7 +229,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
             bool full = true;
 
-            foreach (WeaponScript w in weapon.allWeapons)
+            foreach (WeaponScript w in weaponManager.allWeapons)
             {
                 if (w.GunType == WeaponScript.gunType.MACHINE_GUN)
                 {
@@ -269,7 +267,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
                 // In single player only allWeapons are refilled, unlike the multiplayer branch
                 // above that includes inactive children.
-                foreach (var w in weapon.allWeapons)
+                foreach (var w in weaponManager.allWeapons)
                 {
                     w.RefillAmmo();
                 }
@@ -287,7 +285,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
     {
         if (PhotonNetwork.room != null)
         {
-            var weapon = AmmoDisplay.instance.weaponManager;
+            var weaponManager = AmmoDisplay.instance.weaponManager;
 
             if (IngameInterface.instance.upgradePoints - m_costOfNades < -0.1f)
             {
@@ -298,7 +296,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
             // Slot 1 of allWeapons is taken to be the grenade weapon. A purchase is refused only
             // when it is already at the maximum and firedNadeOnce is set; before that, buying is
             // always allowed.
-            if (weapon.allWeapons[1].grenadeLauncher.ammoCount == maxNades && weapon.allWeapons[1].firedNadeOnce)
+            if (weaponManager.allWeapons[1].grenadeLauncher.ammoCount == maxNades && weaponManager.allWeapons[1].firedNadeOnce)
             {
                 Feedback.ShowPopup("You already have " + maxNades + " nades!", 2);
             }
@@ -308,8 +306,8 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
                 Feedback.ShowPopup("You brought " + maxNades + " nades for $" + m_costOfNades, 2);
 
-                weapon.allWeapons[1].grenadeLauncher.ammoCount = maxNades;
-                weapon.allWeapons[1].firedNadeOnce = true;
+                weaponManager.allWeapons[1].grenadeLauncher.ammoCount = maxNades;
+                weaponManager.allWeapons[1].firedNadeOnce = true;
 
                 IngameInterface.instance.upgradePoints -= m_costOfNades;
             }
@@ -320,7 +318,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
         }
         else
         {
-            var weapon = AmmoDisplay.instance.weaponManager;
+            var weaponManager = AmmoDisplay.instance.weaponManager;
 
             if (SinglePlayerGameManager.Instance.upgradePoints - m_costOfNades < -0.1f)
             {
@@ -328,7 +326,7 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
                 return;
             }
 
-            if (weapon.allWeapons[1].grenadeLauncher.ammoCount == maxNades && weapon.allWeapons[1].firedNadeOnce)
+            if (weaponManager.allWeapons[1].grenadeLauncher.ammoCount == maxNades && weaponManager.allWeapons[1].firedNadeOnce)
             {
                 Feedback.ShowPopup("You already have " + maxNades + " nades!", 2);
             }
@@ -338,8 +336,8 @@ public class MultiplayerBuyAmmoAndHp : MonoBehaviour
 
                 Feedback.ShowPopup("You brought " + maxNades + " nades for $" + m_costOfNades, 2);
 
-                weapon.allWeapons[1].grenadeLauncher.ammoCount = maxNades;
-                weapon.allWeapons[1].firedNadeOnce = true;
+                weaponManager.allWeapons[1].grenadeLauncher.ammoCount = maxNades;
+                weaponManager.allWeapons[1].firedNadeOnce = true;
 
                 SinglePlayerGameManager.Instance.upgradePoints -= m_costOfNades;
             }
