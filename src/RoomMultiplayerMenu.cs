@@ -140,25 +140,25 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 
 					// Only the master client destroys networked objects here; other clients would
 					// not own them.
-					foreach (GameObject allDeadBody in WaveZombieSpectatorManager.instance.players)
+					foreach (GameObject zombie in WaveZombieSpectatorManager.instance.players)
 					{
-						PhotonNetwork.Destroy(allDeadBody);
+						PhotonNetwork.Destroy(zombie);
 					}
 				}
-				foreach (RagdollController allVisualBody in FindObjectsOfType<RagdollController>())
+				foreach (RagdollController ragdoll in FindObjectsOfType<RagdollController>())
 				{
 					// Ragdolls with a PhotonView are networked and only removed by the master;
 					// plain local ragdolls are destroyed on every client.
-					if (allVisualBody.gameObject.GetPhotonView())
+					if (ragdoll.gameObject.GetPhotonView())
 					{
 						if (PhotonNetwork.isMasterClient)
 						{
-							PhotonNetwork.Destroy(allVisualBody.transform.root.gameObject);
+							PhotonNetwork.Destroy(ragdoll.transform.root.gameObject);
 						}
 					}
 					else
 					{
-						Destroy(allVisualBody.transform.root.gameObject);
+						Destroy(ragdoll.transform.root.gameObject);
 					}
 				}
 				GetComponent<AudioSource>().Stop();
@@ -327,14 +327,14 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
         // Spawn points of both teams are merged for modes that have no teams, such as DM.
         allSpawnPoints.Clear();
 
-        foreach (Transform allSP in team_1.spawnPoints)
+        foreach (Transform spawnPoint in team_1.spawnPoints)
 		{
-            allSpawnPoints.Add(allSP);
+            allSpawnPoints.Add(spawnPoint);
         }
 
-		foreach (Transform allSP in team_2.spawnPoints)
+		foreach (Transform spawnPoint in team_2.spawnPoints)
 		{
-            allSpawnPoints.Add(allSP);
+            allSpawnPoints.Add(spawnPoint);
         }
 		
 		StartCoroutine(WaitBeforeCheck());
@@ -357,7 +357,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 	/// Spawns one bot from the pool far below the map, hidden, and moves it to a spawn point
 	/// afterwards. The Random seeded from the current millisecond picks the prefab.
 	/// </summary>
-	private IEnumerator Go()
+	private IEnumerator SpawnBot()
 	{
 		// Next with an upper bound of aiPool.Count covers every prefab; an empty pool makes the
 		// index access below fail.
@@ -432,7 +432,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 				{
 					if (MultiplayerWaveManager.instance.aiAlive.Count < limit)
 					{
-						StartCoroutine(Go());
+						StartCoroutine(SpawnBot());
 					}
 				}
 			}
@@ -442,7 +442,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 				// above it.
 				if (MultiplayerWaveManager.instance.aiAlive.Count != ConnectMenu.instance.maxAi)
 				{
-					StartCoroutine(Go());
+					StartCoroutine(SpawnBot());
 				}
 			}
 		}
@@ -508,9 +508,9 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 			allPlayers.Clear();
 
 			//allPlayers sorting
-			foreach (PhotonPlayer allPlayer in PhotonNetwork.playerList)
+			foreach (PhotonPlayer player in PhotonNetwork.playerList)
 			{
-				allPlayers.Add(allPlayer);
+				allPlayers.Add(player);
 			}
 
 			if (allPlayers != null)
@@ -756,36 +756,36 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 	/// </summary>
 	public int Team1Count()
 	{
-		int nmb = 0;
-		foreach (PhotonPlayer allPplayers in PhotonNetwork.playerList)
+		int count = 0;
+		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 		{
-			if (allPplayers.customProperties["TeamName"] != null)
+			if (player.customProperties["TeamName"] != null)
 			{
-				if (allPplayers.customProperties["TeamName"].ToString() == instance.team_1.teamName)
+				if (player.customProperties["TeamName"].ToString() == instance.team_1.teamName)
 				{
-					nmb++;
+					count++;
 				}
 			}
 		}
-		return nmb;
+		return count;
 	}
 
 
 
 	public int Team2Count()
 	{
-		int nmb = 0;
-		foreach (PhotonPlayer allPplayers in PhotonNetwork.playerList)
+		int count = 0;
+		foreach (PhotonPlayer player in PhotonNetwork.playerList)
 		{
-			if (allPplayers.customProperties["TeamName"] != null)
+			if (player.customProperties["TeamName"] != null)
 			{
-				if (allPplayers.customProperties["TeamName"].ToString() == instance.team_2.teamName)
+				if (player.customProperties["TeamName"].ToString() == instance.team_2.teamName)
 				{
-					nmb++;
+					count++;
 				}
 			}
 		}
-		return nmb;
+		return count;
 	}
 
 	void OnGUI()
@@ -1676,9 +1676,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 		yield return new WaitForSeconds(1);
 
 		Application.backgroundLoadingPriority = ThreadPriority.High;
-		AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
-
-		yield return async;
+		yield return SceneManager.LoadSceneAsync(sceneName);
 	}
 
 	void OnDisconnectedFromPhoton()
