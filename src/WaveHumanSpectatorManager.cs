@@ -34,10 +34,10 @@ public class WaveHumanSpectatorManager : MonoBehaviour {
     }
 
     //When a player dies, its obviously removed
-    public void PlayerDied(GameObject g)
+    public void PlayerDied(GameObject player)
     {
         // Also drops destroyed entries; i -= 1 keeps the index on the element shifted into place.
-        players.Remove(g);
+        players.Remove(player);
         for (int i = 0; i < players.Count; i += 1)
         {
             if (!players[i])

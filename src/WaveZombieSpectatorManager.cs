@@ -36,8 +36,8 @@ public class WaveZombieSpectatorManager : MonoBehaviour {
     }
 
     //Obviously when a zombie dies, its should be removed
-    public void ZombieDied(GameObject g)
+    public void ZombieDied(GameObject zombie)
     {
-        players.Remove(g);
+        players.Remove(zombie);
     }
 }
