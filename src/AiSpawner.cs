@@ -70,7 +70,7 @@ public class AiSpawner : Singleton<AiSpawner> {
     public int aiToKill;
     [HideInInspector]
     public double refTime;
-    double tesst;
+    double timeLeft;
 
     //Some ai which won't be diposed until end of lvl so we can count kills BTW belongs to all spawner modes
     public List<GameObject> aiAlive;
@@ -134,12 +134,12 @@ public class AiSpawner : Singleton<AiSpawner> {
             case "SpFind Object":
                 //Find the object mode:
 
-                string aiToKill;
+                string maxAiOption;
 
-                options.TryGetValue("MaxAi", out aiToKill);
+                options.TryGetValue("MaxAi", out maxAiOption);
                 // A missing or non-numeric option leaves maxAi at 0 because TryParse writes 0 on
                 // failure.
-                int.TryParse(aiToKill, out this.maxAi);
+                int.TryParse(maxAiOption, out this.maxAi);
 
                 string humansOrZombiesKind;
                 options.TryGetValue("EnemyType", out humansOrZombiesKind);
@@ -242,8 +242,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                 
                 if (Save.Instance != null)
                 {
-                    int currentWave = Save.Instance.currentWave;
-                    this.currentWave = currentWave;
+                    this.currentWave = Save.Instance.currentWave;
                     if (enemyType == "Humans" || enemyType == "ImZombie")
                     {
                         int c = 0;
@@ -279,21 +278,21 @@ public class AiSpawner : Singleton<AiSpawner> {
 
                 waveUI.SetActive(true);
 
-                int i1 = 0;
+                int aiLeftToSpawn = 0;
 
                 if (enemyType == "Humans" || enemyType == "ImZombie")
                 {
                     // Throws if the wave list for the chosen type is empty.
                     foreach (WaveAi waveAi in (humanWaves)[0].Ai)
-                        i1 += waveAi.numberToSpawn;
+                        aiLeftToSpawn += waveAi.numberToSpawn;
                 }
                 else if (enemyType == "Zombies")
                 {
                     foreach (WaveAi waveAi in (zombieWaves)[0].Ai)
-                        i1 += waveAi.numberToSpawn;
+                        aiLeftToSpawn += waveAi.numberToSpawn;
                 }
 
-                aiRemainingText.text = "Ai remaining: " + i1.ToString();
+                aiRemainingText.text = "Ai remaining: " + aiLeftToSpawn.ToString();
 
                 _state = AiSpawnerStates.SpWave;
                 break;
@@ -336,9 +335,9 @@ public class AiSpawner : Singleton<AiSpawner> {
         if (_state != AiSpawnerStates.SpTime)
         {
             // The elapsed clock wraps at 60 minutes because minutes are taken modulo 60.
-            double doubleVal = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds) - refTime;
-            double seconds = Math.Floor(doubleVal % 60);
-            double minutes = Math.Floor(doubleVal / 60 % 60);
+            double elapsed = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds) - refTime;
+            double seconds = Math.Floor(elapsed % 60);
+            double minutes = Math.Floor(elapsed / 60 % 60);
             SinglePlayerGameManager.Instance.timeText.GetComponent<Text>().text = string.Format("{0:00}:{1:00}", minutes, seconds);
         }
 
@@ -376,10 +375,9 @@ public class AiSpawner : Singleton<AiSpawner> {
 
                     if (Time.timeScale == 0)
                     {
-                        // tesst is the time left that the last unpaused frame showed; refTime moves on
+                        // timeLeft is the time left that the last unpaused frame showed; refTime moves on
                         // with the clock so that it stays left.
-                        double test = tesst;
-                        refTime = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - (matchTimeInSeconds - test));
+                        refTime = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - (matchTimeInSeconds - timeLeft));
                     }
                     else
                         if (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime) >= matchTimeInSeconds)
@@ -389,9 +387,9 @@ public class AiSpawner : Singleton<AiSpawner> {
                         }
                         else
                         {
-                            tesst = matchTimeInSeconds - (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime));
-                            double seconds = Math.Floor(tesst % 60);
-                            double minutes = Math.Floor(tesst / 60 % 60);
+                            timeLeft = matchTimeInSeconds - (Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - refTime));
+                            double seconds = Math.Floor(timeLeft % 60);
+                            double minutes = Math.Floor(timeLeft / 60 % 60);
                             SinglePlayerGameManager.Instance.timeText.GetComponent<Text>().text = string.Format("{0:00}:{1:00}", minutes, seconds);
                         }
 
@@ -475,12 +473,12 @@ public class AiSpawner : Singleton<AiSpawner> {
 
                 if(enemyType == "Zombies")
                 {
-                    int i2 = 0;
+                    int aiLeftToSpawn = 0;
 
                     foreach (WaveAi waveAi in (zombieWaves)[0].Ai)
-                        i2 += waveAi.numberToSpawn;
+                        aiLeftToSpawn += waveAi.numberToSpawn;
 
-                    aiRemainingText.text = "Ai remaining: " + (i2 + aiAlive.Count).ToString();
+                    aiRemainingText.text = "Ai remaining: " + (aiLeftToSpawn + aiAlive.Count).ToString();
 
                     // A wave ends only when it has nothing left to spawn and nothing alive, and an
                     // empty list ends the match.
@@ -533,12 +531,12 @@ public class AiSpawner : Singleton<AiSpawner> {
                 }
                 else if(enemyType == "Humans" || enemyType == "ImZombie")
                 {
-                    int i3 = 0;
+                    int aiLeftToSpawn = 0;
 
                     foreach (WaveAi waveAi in (humanWaves)[0].Ai)
-                        i3 += waveAi.numberToSpawn;
+                        aiLeftToSpawn += waveAi.numberToSpawn;
 
-                    aiRemainingText.text = "Ai remaining: " + (i3 + aiAlive.Count).ToString();
+                    aiRemainingText.text = "Ai remaining: " + (aiLeftToSpawn + aiAlive.Count).ToString();
 
                     if (humanWaves[0].Ai.Count + aiAlive.Count == 0)
                     {
