@@ -618,22 +618,22 @@ public class AI : MonoBehaviour
 
     IEnumerator FuckingDieMotherfucker()
     {
-        int i = 0;
+        int textureIndex = 0;
         if (this.GetComponent<randomTexture>())
         {
             // The texture index is read before the wait, while this object's components are still
             // fully in place, so the ragdoll can show the same texture.
-            i = gameObject.GetComponent <randomTexture>().activeTexture;
+            textureIndex = gameObject.GetComponent <randomTexture>().activeTexture;
         }
         // The ragdoll is only spawned at the end of the frame. Destroy takes effect after this
         // frame, so transform is still readable when the ragdoll is placed at the enemy's position
         // and rotation.
         yield return new WaitForEndOfFrame();
         GameObject.Destroy(gameObject);
-        GameObject go = (GameObject)Instantiate(ragdoll, transform.position, transform.rotation);
+        GameObject go = Instantiate(ragdoll, transform.position, transform.rotation);
         if (this.GetComponent<randomTexture>())
         {
-            go.GetComponent<randomTexture>().applyNewTexture(i);
+            go.GetComponent<randomTexture>().applyNewTexture(textureIndex);
         }
     }
 
