@@ -65,11 +65,11 @@ public class SingleplayerInteractor : MonoBehaviour
 
                     if (CFInput.GetKeyDown(KeyCode.E))
                     {
-                        GameObject ro = hit.transform.gameObject;
-                        // Destroy takes effect at the end of the frame, so ro still compares equal
+                        GameObject pickedObject = hit.transform.gameObject;
+                        // Destroy takes effect at the end of the frame, so pickedObject still compares equal
                         // for Remove below.
-                        Destroy(ro);
-                        SinglePlayerGameManager.Instance.activeCollectibleObjects.Remove(ro);
+                        Destroy(pickedObject);
+                        SinglePlayerGameManager.Instance.activeCollectibleObjects.Remove(pickedObject);
                         // This counter counts pickups. Example: 5 to spawn and a third pickup
                         // leaves 5 - 3 = 2, so "Only 2 to go!". No popup appears when it reaches
                         // 0.
