@@ -62,11 +62,11 @@ public class SingleplayerMapSlot : MonoBehaviour, IPointerClickHandler
         {
             tickIcon.SetActive(true);
             SingleplayerCreateMenu.Instance.selectedMap = mapName;
-        foreach(SingleplayerMapSlot _ in mapSlots)
+        foreach(SingleplayerMapSlot slot in mapSlots)
         {
-            if(this != _)
+            if(this != slot)
             {
-                _.tickIcon.SetActive(false);
+                slot.tickIcon.SetActive(false);
             }
         }
         }

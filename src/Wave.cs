@@ -17,21 +17,21 @@ public class Wave
     {
         this.msg = msg;
         List<WaveAi> _aiList = new List<WaveAi>();
-        foreach (string _ in ai)
+        foreach (string aiJson in ai)
         {
             bool exists = false;
             foreach (WaveAi ex in _aiList)
             {
-                if (ex.prefab == Resources.Load<GameObject>(JsonUtility.FromJson<XmlWaveAi>(_).prefab))
+                if (ex.prefab == Resources.Load<GameObject>(JsonUtility.FromJson<XmlWaveAi>(aiJson).prefab))
                 {
-                    ex.numberToSpawn += JsonUtility.FromJson<XmlWaveAi>(_).numberToSpawn;
+                    ex.numberToSpawn += JsonUtility.FromJson<XmlWaveAi>(aiJson).numberToSpawn;
                     exists = true;
                     break;
                 }
             }
             if (!exists)
             {
-                _aiList.Add(new WaveAi(Resources.Load<GameObject>(JsonUtility.FromJson<XmlWaveAi>(_).prefab), JsonUtility.FromJson<XmlWaveAi>(_).numberToSpawn));
+                _aiList.Add(new WaveAi(Resources.Load<GameObject>(JsonUtility.FromJson<XmlWaveAi>(aiJson).prefab), JsonUtility.FromJson<XmlWaveAi>(aiJson).numberToSpawn));
             }
         }
 
