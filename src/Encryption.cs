@@ -7,27 +7,27 @@ public class Encryption
 {
     public static string Encrypt(string password)
     {
-        MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-        byte[] bs = Encoding.UTF8.GetBytes(password);
-        bs = x.ComputeHash(bs);
-        StringBuilder s = new StringBuilder();
-        foreach (byte b in bs)
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        byte[] bytes = Encoding.UTF8.GetBytes(password);
+        bytes = md5.ComputeHash(bytes);
+        StringBuilder hex = new StringBuilder();
+        foreach (byte b in bytes)
         {
-            s.Append(b.ToString("x2").ToLower());
+            hex.Append(b.ToString("x2").ToLower());
         }
-        return s.ToString();
+        return hex.ToString();
     }
 
     public static void OutputTest(string password)
     {
-        MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-        byte[] bs = Encoding.UTF8.GetBytes(password);
-        bs = x.ComputeHash(bs);
-        StringBuilder s = new StringBuilder();
-        foreach (byte b in bs)
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        byte[] bytes = Encoding.UTF8.GetBytes(password);
+        bytes = md5.ComputeHash(bytes);
+        StringBuilder hex = new StringBuilder();
+        foreach (byte b in bytes)
         {
-            s.Append(b.ToString("x2").ToLower());
+            hex.Append(b.ToString("x2").ToLower());
         }
-        Debug.Log("Encrypt Output Test: " + s.ToString());
+        Debug.Log("Encrypt Output Test: " + hex.ToString());
     }
 }
