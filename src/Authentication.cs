@@ -403,12 +403,12 @@ public class Authentication : MonoBehaviour
         else
         {
             Debug.Log(www.text);
-            string[] leaderboardJson = www.text.Split(" ".ToCharArray()[0]);
+            string[] leaderboardRows = www.text.Split(" ".ToCharArray()[0]);
             List<LeaderboardAccount> accounts = new List<LeaderboardAccount>();
-            for (int i = 0; i < leaderboardJson.Length - 1; i++)
+            for (int i = 0; i < leaderboardRows.Length - 1; i++)
             {
                 LeaderboardAccount account = new LeaderboardAccount();
-                AccountUtility.ParseRankingData(account, leaderboardJson[i]);
+                AccountUtility.ParseRankingData(account, leaderboardRows[i]);
                 accounts.Add(account);
             }
             LobbyInterface.instance.FeedRanking(accounts.ToArray());
@@ -454,9 +454,9 @@ public class Authentication : MonoBehaviour
         }
     }
 
-    public void Recover(string s)
+    public void Recover(string username)
     {
-        StartCoroutine(_Recover(s));
+        StartCoroutine(_Recover(username));
     }
 
     private IEnumerator _Recover(string username)
@@ -467,9 +467,9 @@ public class Authentication : MonoBehaviour
         }
         else
         {
-            WWWForm w = new WWWForm();
-            w.AddField("email", username);
-            WWW www = new WWW("http://www.gameportal.example/database/blockycombatswat/recover.php",w);
+            WWWForm form = new WWWForm();
+            form.AddField("email", username);
+            WWW www = new WWW("http://www.gameportal.example/database/blockycombatswat/recover.php",form);
             yield return www;
             if (!string.IsNullOrEmpty(www.error))
             {
