@@ -70,9 +70,9 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		public Texture2D mapPreview;
 	}
 
-	public static void LoadScene(string s) {
+	public static void LoadScene(string sceneName) {
 		Feedback.ShowPopup("Loading...", 100f);
-		SceneManager.LoadSceneAsync(s);
+		SceneManager.LoadSceneAsync(sceneName);
 	}
 
 	void Awake() {
@@ -143,10 +143,9 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		}
 	}
 
-	bool CheckRoomName(string s) {
-		RoomInfo[] roomList = PhotonNetwork.GetRoomList();
-		foreach (RoomInfo room in roomList) {
-			if (room.name == s + ": " + gameMode) {
+	bool CheckRoomName(string roomName) {
+		foreach (RoomInfo room in PhotonNetwork.GetRoomList()) {
+			if (room.name == roomName + ": " + gameMode) {
 				Feedback.ClosePopup();
 				Feedback.ShowPopup("Room name in use please choose another :(", 4f);
 				return false;
@@ -219,8 +218,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 		fadeDir = 1;
 		yield return new WaitForSeconds(1f);
 		Application.backgroundLoadingPriority = UnityEngine.ThreadPriority.High;
-		AsyncOperation loading = SceneManager.LoadSceneAsync(sceneName);
-		yield return loading;
+		yield return SceneManager.LoadSceneAsync(sceneName);
 	}
 
 	void CheckPlayerNameAndRoom() {
