@@ -66,7 +66,7 @@ public class LobbyInterface : MonoBehaviour {
 			this.gamesWon.text = "Games won: " + Authentication.instance.MyAccount.gamesWon;
 			this.gamesLost.text = "Games lost: " + Authentication.instance.MyAccount.gamesLost;
 
-			Stats.i.Feed();
+			Stats.instance.Feed();
 		}
 		catch{}
 	}
@@ -79,11 +79,11 @@ public class LobbyInterface : MonoBehaviour {
 		foreach (Transform child in RankingScrollRectContent)
 			Object.Destroy(child.gameObject);
 
-		foreach(LeaderboardAccount go in accounts) {
+		foreach(LeaderboardAccount account in accounts) {
 			GameObject slot = Instantiate(RankingSlot, Vector3.zero, Quaternion.identity)as GameObject;
 			slot.transform.SetParent(RankingScrollRectContent.transform);
 			slot.transform.SetAsLastSibling();
-			slot.GetComponent<RankingPlayerSpot>().account = go;
+			slot.GetComponent<RankingPlayerSpot>().account = account;
 			slot.GetComponent<RankingPlayerSpot>().Feed();
 		}
 
@@ -128,9 +128,9 @@ public class LobbyInterface : MonoBehaviour {
 		}
 	}
 
-	public void SetScreen(int i) {
-		curScreen = i;
-		switch(i) {
+	public void SetScreen(int screen) {
+		curScreen = screen;
+		switch(screen) {
 			case -1:
 			Loadout.SetActive(true);
 			Create.SetActive(false);
@@ -252,8 +252,7 @@ public class LobbyInterface : MonoBehaviour {
 		MapName.text = "Map: " + ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapName;
 		
 		// Hack to be able to extract texture that weren't built inside the Unity Editor
-		Sprite tempSprite = Sprite.Create(ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview, new Rect(0, 0, ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview.width, ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview.height), Vector2.zero);
-		MapPreview.sprite = tempSprite;
+		MapPreview.sprite = Sprite.Create(ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview, new Rect(0, 0, ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview.width, ConnectMenu.instance.allMaps[ConnectMenu.instance.selectedMap].mapPreview.height), Vector2.zero);
 	}
 
 	public void SetCustomPlayerName(InputField playerNameField) {

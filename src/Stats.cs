@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class Stats : MonoBehaviour
 {
-    public static Stats i;
+    public static Stats instance;
     public Text Kills;
     public Text Deaths;
     public Text ZombieKills;
@@ -13,17 +13,17 @@ public class Stats : MonoBehaviour
 
     void Awake()
     {
-        i = this;
+        instance = this;
     }
 
     public void Feed()
     {
-        Account a = Authentication.instance.MyAccount;
-        Kills.text = "Kills: " + a.kills;
-        Deaths.text = "Deaths: " + a.deaths;
-        ZombieKills.text = "Zombie kills: " + a.zombieKills;
-        GamesPlayed.text = "Games played: " + a.gamesPlayed;
-        GamesWon.text = "Games won: " + a.gamesWon;
-        GamesLost.text = "Games lost: " + a.gamesLost;
+        Account account = Authentication.instance.MyAccount;
+        Kills.text = "Kills: " + account.kills;
+        Deaths.text = "Deaths: " + account.deaths;
+        ZombieKills.text = "Zombie kills: " + account.zombieKills;
+        GamesPlayed.text = "Games played: " + account.gamesPlayed;
+        GamesWon.text = "Games won: " + account.gamesWon;
+        GamesLost.text = "Games lost: " + account.gamesLost;
     }
 }
