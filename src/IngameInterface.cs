@@ -289,10 +289,10 @@ public class IngameInterface: MonoBehaviour
     /// Screens: -1 gameplay HUD, 0 menu, 1 scoreboard, 2 settings, 3 everything hidden, 4 match
     /// result. Other values change only curScreen.
     /// </summary>
-    public void SetScreen(int i)
+    public void SetScreen(int screen)
     {
-        curScreen = i;
-        switch (i)
+        curScreen = screen;
+        switch (screen)
         {
             case -1:
 
