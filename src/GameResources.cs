@@ -70,8 +70,7 @@ public class GameResources : MonoBehaviour
                 Authentication.instance.PushProgress();
                 Hashtable hashtable = new Hashtable();
                 hashtable.Add("level", Authentication.instance.MyAccount.level);
-                Hashtable customProperties = hashtable;
-                PhotonNetwork.player.SetCustomProperties(customProperties, null, false);
+                PhotonNetwork.player.SetCustomProperties(hashtable, null, false);
             }
         }
         else
@@ -146,10 +145,10 @@ public class GameResources : MonoBehaviour
     {
         try
         {
-            Sprite tmpRank = Ranks.Find((GameRank s) => { return s.level == level; }).rankIco;
-            if (tmpRank != null)
+            Sprite rankIcon = Ranks.Find((GameRank rank) => { return rank.level == level; }).rankIco;
+            if (rankIcon != null)
             {
-                return tmpRank;
+                return rankIcon;
             }
             else
             {
