@@ -28,8 +28,8 @@ public class MatchSpot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 		Feed(room);
 	}
 
-	public void Feed(RoomInfo r) {
-		room = r;
+	public void Feed(RoomInfo roomInfo) {
+		room = roomInfo;
 		MatchName.text = room.name;
 		MapName.text = (string)room.customProperties["MapName"];
 		Players.text = room.playerCount + "/" + room.maxPlayers;
@@ -64,8 +64,8 @@ public class MatchSpot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 			if((string)this.room.customProperties["GameMode"] == "Survival")
 			{
 				List<Weapon> oldLoadout = new List<Weapon>();
-				foreach(Weapon weap in ConnectMenu.instance.Loadout)
-					oldLoadout.Add(GameResources.instance.GameWeapons[GameResources.instance.GameWeapons.IndexOf(weap)]);
+				foreach(Weapon weapon in ConnectMenu.instance.Loadout)
+					oldLoadout.Add(GameResources.instance.GameWeapons[GameResources.instance.GameWeapons.IndexOf(weapon)]);
 				ConnectMenu.instance.oldLoadout = oldLoadout;
 				
 				ConnectMenu.instance.Loadout.Clear();
@@ -88,8 +88,8 @@ public class MatchSpot : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 					if((string)this.room.customProperties["GameMode"] == "Survival")
 					{
 						List<Weapon> oldLoadout = new List<Weapon>();
-						foreach(Weapon weap in ConnectMenu.instance.Loadout)
-							oldLoadout.Add(GameResources.instance.GameWeapons[GameResources.instance.GameWeapons.IndexOf(weap)]);
+						foreach(Weapon weapon in ConnectMenu.instance.Loadout)
+							oldLoadout.Add(GameResources.instance.GameWeapons[GameResources.instance.GameWeapons.IndexOf(weapon)]);
 						ConnectMenu.instance.oldLoadout = oldLoadout;
 						
 						ConnectMenu.instance.Loadout.Clear();
