@@ -174,15 +174,15 @@ public class Bullet : MonoBehaviour
                                 IngameInterface.instance.upgradePoints += ai.killHeadshotMoneyReward;
                                 GameResources.instance.GetExp(ai.killHeadshotXpReward);
 
-                                int a = (int)PhotonNetwork.player.customProperties["Kills"];
-                                a++;
+                                int kills = (int)PhotonNetwork.player.customProperties["Kills"];
+                                kills++;
                                 // The local table is updated as well as sent, so the new count can
                                 // be read at once.
-                                PhotonNetwork.player.customProperties["Kills"] = a;
+                                PhotonNetwork.player.customProperties["Kills"] = kills;
                                 Hashtable props;
                                 props = new Hashtable()
                                     {
-                                     { "Kills", a
+                                     { "Kills", kills
                                      }
                                 };
 
@@ -222,13 +222,13 @@ public class Bullet : MonoBehaviour
                                 IngameInterface.instance.upgradePoints += ai.killMoneyReward;
                                 GameResources.instance.GetExp(ai.killXpReward);
 
-                                int a = (int)PhotonNetwork.player.customProperties["Kills"];
-                                a++;
-                                PhotonNetwork.player.customProperties["Kills"] = a;
+                                int kills = (int)PhotonNetwork.player.customProperties["Kills"];
+                                kills++;
+                                PhotonNetwork.player.customProperties["Kills"] = kills;
                                 Hashtable props;
                                 props = new Hashtable()
                                     {
-                                     { "Kills", a
+                                     { "Kills", kills
                                      }
                                 };
 
