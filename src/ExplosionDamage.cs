@@ -46,14 +46,14 @@ public class ExplosionDamage : MonoBehaviour
                             hit.transform.gameObject.transform.root.gameObject.GetPhotonView().RPC("ApplyDamage", PhotonTargets.AllBuffered, (int)damagePercent);
                             IngameInterface.instance.upgradePoints += ai.killMoneyReward;
                             GameResources.instance.GetExp(ai.killXpReward);
-                            int a = (int)PhotonNetwork.player.customProperties["Kills"];
-                            a++;
+                            int kills = (int)PhotonNetwork.player.customProperties["Kills"];
+                            kills++;
                             Authentication.instance.MyAccount.kills++;
-                            PhotonNetwork.player.customProperties["Kills"] = a;
+                            PhotonNetwork.player.customProperties["Kills"] = kills;
                             ExitGames.Client.Photon.Hashtable props;
                             props = new ExitGames.Client.Photon.Hashtable()
                             {
-                                { "Kills", a
+                                { "Kills", kills
                                 }
                             };
                             PhotonNetwork.player.SetCustomProperties(props);
