@@ -54,8 +54,8 @@ public class PlayerDamage : Photon.MonoBehaviour
         PhotonNetwork.player.SetCustomProperties(new Hashtable() { { "Kills", (int)PhotonNetwork.player.customProperties["Kills"] + 1 } });
         if ((string)PhotonNetwork.room.customProperties["GameMode"] == "TDM")
         {
-            string score = (string)PhotonNetwork.player.customProperties["TeamName"] == RoomMultiplayerMenu.instance.team_1.teamName ? "Team1Score" : "Team2Score";
-            PhotonNetwork.room.SetCustomProperties(new Hashtable() { { score, (int)PhotonNetwork.room.customProperties[score] + 1 } });
+            string scoreKey = (string)PhotonNetwork.player.customProperties["TeamName"] == RoomMultiplayerMenu.instance.team_1.teamName ? "Team1Score" : "Team2Score";
+            PhotonNetwork.room.SetCustomProperties(new Hashtable() { { scoreKey, (int)PhotonNetwork.room.customProperties[scoreKey] + 1 } });
         }
         GameResources.instance.GetExp(GameResources.instance.ExpForKill);
     }
