@@ -78,9 +78,9 @@ public class AmmoDisplay : MonoBehaviour
 
                 // The icon is matched by name. With no match the slot keeps the prefab's icon, and
                 // with duplicate names the last match wins.
-                foreach (var item2 in GameResources.instance.GameWeapons)
+                foreach (var gameWeapon in GameResources.instance.GameWeapons)
                 {
-                    if (item.weaponName == item2.Name)
+                    if (item.weaponName == gameWeapon.Name)
                     {
                         //if this weapon is equipped in the weaponManager,
                         // mark it's slot
@@ -92,7 +92,7 @@ public class AmmoDisplay : MonoBehaviour
                         }
 
                         // Child 0 of a slot is the icon and child 1 is the selection marker.
-                        g.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = item2.Icon;
+                        g.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = gameWeapon.Icon;
                     }
                 }
             }
