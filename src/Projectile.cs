@@ -72,7 +72,7 @@ public class Projectile : MonoBehaviour
 
     void Kill()
     {
-        GameObject exp = (GameObject)Instantiate(explosion, transform.position, rotation);
+        GameObject exp = Instantiate(explosion, transform.position, rotation);
         // The explosion inherits isRemote so that only one copy awards kills. The explosion prefab
         // must carry ExplosionDamage.
         exp.GetComponent<ExplosionDamage>().isRemote = isRemote;
