@@ -1,4 +1,4 @@
-// The account jobs (A1–A9) on the host's LOGIN and Main scenes against the sign-in stand-in.
+// The accounts on the host's LOGIN and Main scenes against the sign-in stand-in.
 using System;
 using System.Linq;
 using UnityEngine;

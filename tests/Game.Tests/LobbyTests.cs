@@ -1,4 +1,4 @@
-// Jobs B1–B6: the lobby of the Main scene over the Photon stand-in, entered as a guest from LOGIN.
+// The lobby of the Main scene over the Photon stand-in, entered as a guest from LOGIN.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -129,7 +129,7 @@ public class LobbyTests : Play
 		Assert.Equal("Sniper: left out", TextAt("Canvas/Lobby/Loadout/Sniper"));
 	}
 
-	// B6: with no loadout saved yet, the loadout is the guns marked to be added on the first start.
+	// With no loadout saved yet, the loadout is the guns marked to be added on the first start.
 	[Fact]
 	public void FirstStartTakesTheGunsMarkedForIt()
 	{

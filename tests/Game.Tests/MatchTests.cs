@@ -1,4 +1,4 @@
-// Jobs C1–C7: the match on the Arena map as the host plays it (other players come with its `join`), and the rules behind them.
+// The match on the Arena map as the host plays it (other players come with its `join`), and the rules behind them.
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -23,7 +23,7 @@ public class MatchTests : ArenaPlay
 			}
 	}
 
-	// C1: joiners take the team that balance gives; the team with more players refuses me, the other respawns me on its side.
+	// Joiners take the team that balance gives; the team with more players refuses me, the other respawns me on its side.
 	[Fact]
 	public void JoinersAreBalancedAndTheBiggerTeamRefusesMe()
 	{
@@ -58,7 +58,7 @@ public class MatchTests : ArenaPlay
 		Assert.False(Room.IsDisbalanced("Mercenary"));
 	}
 
-	// C2: the clock runs down, the round ends with the leader's win in DM, and ten seconds later it restarts with a new body and clock.
+	// The clock runs down, the round ends with the leader's win in DM, and ten seconds later it restarts with a new body and clock.
 	[Fact]
 	public void RoundEndsOnTheClockAndRestarts()
 	{
@@ -96,7 +96,7 @@ public class MatchTests : ArenaPlay
 		At("Canvas/WinScreen/" + panel);
 	}
 
-	// C3: Tab shows the board of the mode with the joined player, the menu's Settings shows the quality, Back and Resume go back
+	// Tab shows the board of the mode with the joined player, the menu's Settings shows the quality, Back and Resume go back
 	// to the game, Leave room goes back to the lobby.
 	[Theory]
 	[InlineData("TDM", "Canvas/Scores/TeamB")]
@@ -120,7 +120,7 @@ public class MatchTests : ArenaPlay
 		Assert.Null(PhotonNetwork.room);
 	}
 
-	// C4: Return opens the chat field, Return sends the line; a message from Bob shows in his team's colour.
+	// Return opens the chat field, Return sends the line; a message from Bob shows in his team's colour.
 	[Fact]
 	public void ChatSendsOnReturnAndShowsEveryonesLines()
 	{
@@ -136,7 +136,7 @@ public class MatchTests : ArenaPlay
 			At("Canvas/Chat/Messages/Content").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
 	}
 
-	// C5: bots come for me, in TDM and DM from between the teams, in YouVsBots from the Mercenary side; a dead one is replaced
+	// Bots come for me, in TDM and DM from between the teams, in YouVsBots from the Mercenary side; a dead one is replaced
 	// after the spawn pause.
 	[Theory]
 	[InlineData("TDM", -1, 5)]
@@ -188,7 +188,7 @@ public class MatchTests : ArenaPlay
 		At("Canvas/WinScreen/Lose");
 	}
 
-	// C6: the Shop marker opens the menu: health (the HUD follows the damage and the purchase), ammo and grenades cost their
+	// The Shop marker opens the menu: health (the HUD follows the damage and the purchase), ammo and grenades cost their
 	// price; Tab closes it. The Guns marker opens the gun menu, Close closes it.
 	[Fact]
 	public void ShopSellsHealthAmmoAndGrenadesAndTheGunMenuOpensAndCloses()
@@ -215,7 +215,7 @@ public class MatchTests : ArenaPlay
 		Assert.Null(EngineHost.Find("Canvas/BuyGunMenu"));
 	}
 
-	// C7: a joined rival is safe for its first seconds, then my bullets hurt it; a grenade and then bullets kill bots (money,
+	// A joined rival is safe for its first seconds, then my bullets hurt it; a grenade and then bullets kill bots (money,
 	// kills, a spree, a level up).
 	[Fact]
 	public void BulletsHurtRivalsAfterTheirSpawnProtectionAndGrenadesAndBulletsKillBots()

@@ -1,4 +1,4 @@
-// gaps.md §3 on the Arena map: the networked player, its weapons and the bots, in a room made from the lobby.
+// On the Arena map: the networked player, its weapons and the bots, in a room made from the lobby.
 using System.Linq;
 using UnityEngine;
 using Xunit;

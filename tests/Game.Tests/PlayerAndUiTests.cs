@@ -1,4 +1,4 @@
-// Jobs E1–E4: what the issue-3 tests of the player and its weapons leave out, and the HUD and UI parts, through the host's scenes.
+// What the networked player's tests leave out of the player and its weapons, and the HUD and UI parts, through the host's scenes.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,7 +6,7 @@ using Xunit;
 
 public class PlayerAndUiTests : ArenaPlay
 {
-	// E1: the body's clips follow the player (idle, walk, run, jump, crouch), the gun runs along and the hands fire; G switches
+	// The body's clips follow the player (idle, walk, run, jump, crouch), the gun runs along and the hands fire; G switches
 	// the flashlight with a click.
 	[Fact]
 	public void BodyAnimationFollowsThePlayerAndGSwitchesTheFlashlight()
@@ -41,7 +41,7 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.False(torch.flashLight.enabled);
 	}
 
-	// E2: Mouse1 aims and a second Mouse1 ends it; F switches to the knife for one stab and back; the HUD's grenade button throws a
+	// Mouse1 aims and a second Mouse1 ends it; F switches to the knife for one stab and back; the HUD's grenade button throws a
 	// projectile whose explosion kills a bot and credits me.
 	[Fact]
 	public void AimsStabsByKeyAndTheGrenadeButtonBlowsUpABot()
@@ -70,7 +70,7 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.Equal("+$100", TextAt("Canvas/ExpForKill"));
 	}
 
-	// E3: in the Arena the HUD shows the weapon in hand (ammo text, slots with the first gun marked, crosshair), the shop's marker
+	// In the Arena the HUD shows the weapon in hand (ammo text, slots with the first gun marked, crosshair), the shop's marker
 	// floats over it while in view, a rival's nameplate over its head with its rank; on the single-player map the slot marker
 	// follows a switch, the spinning reloading icon shows while reloading, a thrown grenade leaves its count and the pause menu
 	// hides the crosshair.
@@ -125,7 +125,7 @@ public class PlayerAndUiTests : ArenaPlay
 		Assert.True(crosshair.activeSelf);
 	}
 
-	// E4: in the Arena one crate of three shows, a zombie shot dead leaves a ragdoll in its skin and the end of a one-minute round
+	// In the Arena one crate of three shows, a zombie shot dead leaves a ragdoll in its skin and the end of a one-minute round
 	// counts down from 10, a second a step, to 1 and the restart; back in the lobby "Connected" hides after 3 s, the chosen menu
 	// button lights up and the last one dims, a room row lights up under the pointer, a popup hides after its time, and the version
 	// popup's Update opens the link and quits. (The lobby's random music is in LobbyTests.)

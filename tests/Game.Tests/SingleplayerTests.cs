@@ -94,7 +94,7 @@ public class SingleplayerTests : Play
 		}
 	}
 
-	// D1: modes and maps not yet won are locked; humans open after unlock all, with their own locked modes.
+	// Modes and maps not yet won are locked; humans open after unlock all, with their own locked modes.
 	[Fact]
 	public void MenuLocksModesAndMapsUntilUnlocked()
 	{
@@ -115,7 +115,7 @@ public class SingleplayerTests : Play
 		Assert.Equal("Locked", TextAt("Canvas/Singleplayer/Modes/Kills/Lock"));
 	}
 
-	// D2: the objects hidden in the map are picked up with E; the last one wins; Restart plays the map again.
+	// The objects hidden in the map are picked up with E; the last one wins; Restart plays the map again.
 	[Fact]
 	public void FindObjectsWinsOnTheLastPickUpAndRestarts()
 	{
@@ -138,7 +138,7 @@ public class SingleplayerTests : Play
 		Assert.Null(EngineHost.Find("HUD/WinScreen"));
 	}
 
-	// D3: a zombie in sight comes for the player (turned to it) and bites; shot where it bites, at the player's left front, it
+	// A zombie in sight comes for the player (turned to it) and bites; shot where it bites, at the player's left front, it
 	// flinches, then dies into a ragdoll with its skin; kills make a streak.
 	[Fact]
 	public void ZombieBitesFlinchesAndDiesIntoItsSkin()
@@ -188,7 +188,7 @@ public class SingleplayerTests : Play
 		Assert.DoesNotContain(AiSpawner.Instance.aiAlive, g => ReferenceEquals(g, lastBody));
 	}
 
-	// D4: E at the ammo box opens its menu: full health and ammo for points; E at the gun locker opens the gun menu.
+	// E at the ammo box opens its menu: full health and ammo for points; E at the gun locker opens the gun menu.
 	[Fact]
 	public void BuysHealthAndAmmoAndOpensTheGunLocker()
 	{
@@ -219,7 +219,7 @@ public class SingleplayerTests : Play
 		Assert.Null(EngineHost.Find("HUD/GunMenu"));
 	}
 
-	// D5: Tab pauses (the crosshair goes), Continue or Tab again goes on, Leave goes back to the Singleplayer menu.
+	// Tab pauses (the crosshair goes), Continue or Tab again goes on, Leave goes back to the Singleplayer menu.
 	[Fact]
 	public void TabPausesContinuesAndLeaves()
 	{
@@ -241,7 +241,7 @@ public class SingleplayerTests : Play
 		Assert.Equal("Singleplayer menu", EngineHost.SceneName);
 	}
 
-	// D6: a saved kill game resumes with its points, kills and clock; the last kill wins (one game won, its kills added to the
+	// A saved kill game resumes with its points, kills and clock; the last kill wins (one game won, its kills added to the
 	// account's), the win screen shows the kills and the best time, the next map opens for the mode, and Next map goes on there with the saved settings (the save is used up).
 	[Fact]
 	public void ResumedSaveWinsAndGoesOnToTheNextMap()
