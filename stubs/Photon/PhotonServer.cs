@@ -7,8 +7,6 @@ using UnityEngine;
 
 public static class PhotonServer
 {
-	public static IReadOnlyList<Room> Rooms { get { return PhotonNetwork.rooms; } }
-	public static int Ping { get { return PhotonNetwork.ping; } set { PhotonNetwork.ping = value; } }
 	// Buffered RPCs of the room the local player is in.
 	public static IReadOnlyList<(int viewID, string method, object[] args)> Buffered { get { return PhotonNetwork.room?.buffer; } }
 
