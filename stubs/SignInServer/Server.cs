@@ -33,7 +33,6 @@ namespace SignInServer
         static readonly object gate = new object();
 
         public static string Url { get; private set; }
-        public static int Port { get; private set; }
 
         /// <summary>Starts on a free port of 127.0.0.1 with one old account; returns the base URL.</summary>
         public static string Start()
@@ -50,7 +49,6 @@ namespace SignInServer
             app.Run(Handle);
             app.Start();
             Url = app.Urls.First();
-            Port = new Uri(Url).Port;
             return Url;
         }
 
@@ -59,7 +57,7 @@ namespace SignInServer
             if (app == null) return;
             app.StopAsync().Wait();
             app.DisposeAsync().AsTask().Wait();
-            app = null; Url = null; Port = 0;
+            app = null; Url = null;
         }
 
         static async Task Handle(HttpContext c)
