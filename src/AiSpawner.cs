@@ -351,7 +351,7 @@ public class AiSpawner : Singleton<AiSpawner> {
                 case AiSpawnerStates.SpFindObject:
 
                     //Check for end game
-                    if (SinglePlayerGameManager.Instance.collectibleObjectSspnawed >= SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn)
+                    if (SinglePlayerGameManager.Instance.collectibleObjectsCollected >= SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn)
                     {
                         SinglePlayerGameManager.Instance.EndGame(true);
                         return;
@@ -375,8 +375,8 @@ public class AiSpawner : Singleton<AiSpawner> {
 
                     if (Time.timeScale == 0)
                     {
-                        // timeLeft is the time left that the last unpaused frame showed; refTime moves on
-                        // with the clock so that it stays left.
+                        // timeLeft is the time left that the last unpaused frame showed; refTime moves
+                        // on with the clock so that it stays left.
                         refTime = Math.Round((DateTime.Now.Subtract(DateTime.MinValue)).TotalSeconds - (matchTimeInSeconds - timeLeft));
                     }
                     else

@@ -52,7 +52,7 @@ Singleton<SinglePlayerGameManager>
     public GameObject[] collectibleObjects;
     public int numberOfCollectibleObjectsToSpawn;
     public Transform[] collectibleObjectsSpawnPoints;
-    public int collectibleObjectSspnawed;
+    public int collectibleObjectsCollected;
 
     public bool gameOver;
 
@@ -147,7 +147,7 @@ Singleton<SinglePlayerGameManager>
                     // Resuming with 5 objects and 2 remaining shows "Object#: 3/5" and records 3
                     // as already collected.
                     Singleton<AiSpawner>.Instance.objectsRemainingText.text = "Object#: " + (numberOfCollectibleObjectsToSpawn - Save.Instance.remainingObjects) + "/" + numberOfCollectibleObjectsToSpawn;
-                    collectibleObjectSspnawed = numberOfCollectibleObjectsToSpawn - Save.Instance.remainingObjects;
+                    collectibleObjectsCollected = numberOfCollectibleObjectsToSpawn - Save.Instance.remainingObjects;
                 }
                 else
                 {
@@ -158,7 +158,7 @@ Singleton<SinglePlayerGameManager>
                     Singleton<AiSpawner>.Instance.objectsRemainingText.text = "Object#: 0" + "/" + numberOfCollectibleObjectsToSpawn;
                 }
                 // This has to run after the counts above are set, because the spawn count depends
-                // on collectibleObjectSspnawed.
+                // on collectibleObjectsCollected.
                 SpawnCollectibleObjects();
                 break;
 
@@ -457,7 +457,7 @@ Singleton<SinglePlayerGameManager>
     {
         if(Save.Instance)
         {
-            numberOfCollectibleObjectsToSpawn -= collectibleObjectSspnawed;
+            numberOfCollectibleObjectsToSpawn -= collectibleObjectsCollected;
         }
 
         // Spawning stops if the objects could not each get a separate spawn point.
@@ -509,7 +509,7 @@ Singleton<SinglePlayerGameManager>
         {
             // The total is restored so the counter keeps showing the full number of objects, such
             // as 3/5.
-            numberOfCollectibleObjectsToSpawn += collectibleObjectSspnawed;
+            numberOfCollectibleObjectsToSpawn += collectibleObjectsCollected;
         }
     }
 
@@ -550,9 +550,9 @@ Singleton<SinglePlayerGameManager>
             }
         }
 
-        // This is rewritten every frame, so the counter tracks collectibleObjectSspnawed as it
+        // This is rewritten every frame, so the counter tracks collectibleObjectsCollected as it
         // changes.
-        Singleton<AiSpawner>.Instance.objectsRemainingText.text = "Object#: " + (collectibleObjectSspnawed) + "/" + numberOfCollectibleObjectsToSpawn;
+        Singleton<AiSpawner>.Instance.objectsRemainingText.text = "Object#: " + (collectibleObjectsCollected) + "/" + numberOfCollectibleObjectsToSpawn;
 
         // Each instance is null-checked here, because the buy menus may not exist in this scene.
         if ((MultiplayerBuyGunMenu.Instance && MultiplayerBuyGunMenu.Instance.buyMenu && MultiplayerBuyGunMenu.Instance.buyMenu.activeInHierarchy) || (MultiplayerBuyAmmoAndHp.Instance && MultiplayerBuyAmmoAndHp.Instance.buyMenu && MultiplayerBuyAmmoAndHp.Instance.buyMenu.activeInHierarchy))

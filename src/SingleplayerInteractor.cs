@@ -66,16 +66,16 @@ public class SingleplayerInteractor : MonoBehaviour
                     if (CFInput.GetKeyDown(KeyCode.E))
                     {
                         GameObject pickedObject = hit.transform.gameObject;
-                        // Destroy takes effect at the end of the frame, so pickedObject still compares equal
-                        // for Remove below.
+                        // Destroy takes effect at the end of the frame, so pickedObject still compares
+                        // equal for Remove below.
                         Destroy(pickedObject);
                         SinglePlayerGameManager.Instance.activeCollectibleObjects.Remove(pickedObject);
                         // This counter counts pickups. Example: 5 to spawn and a third pickup
                         // leaves 5 - 3 = 2, so "Only 2 to go!". No popup appears when it reaches
                         // 0.
-                        SinglePlayerGameManager.Instance.collectibleObjectSspnawed++;
-                        var rem = SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn - SinglePlayerGameManager.Instance.collectibleObjectSspnawed;
-                        if ((SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn - SinglePlayerGameManager.Instance.collectibleObjectSspnawed) != 0)
+                        SinglePlayerGameManager.Instance.collectibleObjectsCollected++;
+                        var rem = SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn - SinglePlayerGameManager.Instance.collectibleObjectsCollected;
+                        if ((SinglePlayerGameManager.Instance.numberOfCollectibleObjectsToSpawn - SinglePlayerGameManager.Instance.collectibleObjectsCollected) != 0)
                             Feedback.ShowPopup("Only " + rem + " to go!", 2.0f);
                     }
 
