@@ -35,7 +35,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 	private int once2;
 	public int roundDuration;
 	public int selectedMap;
-	public static int playerdgameonce;
+	public static int playedGameOnce;
 	public string gameMode;
 	private string servnamefix;
 	private int playersinpaco;
@@ -96,7 +96,7 @@ public class ConnectMenu : Photon.MonoBehaviour {
 				}
 			}
 		}
-		if (playerdgameonce == 0) {
+		if (playedGameOnce == 0) {
 			GamePlays = PlayerPrefs.GetInt("GamePlays");
 		}
 		PlayerPrefs.SetInt("GamePlays", GamePlays + 1);

@@ -47,7 +47,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 	private int once = 0;
 	public GameObject Player;
 
-	public static string Awooledweops = "";
+	public static string roomName = "";
 
 	[System.Serializable]
 	public class AllTeams
@@ -247,7 +247,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 		{
 			sens = PlayerPrefs.GetFloat("sens");
 		}
-		ConnectMenu.playerdgameonce = 1;
+		ConnectMenu.playedGameOnce = 1;
 		if ((string)PhotonNetwork.room.customProperties["GameMode"] == "TDM")
 		{
 			IngameInterface.instance.Scores.SetActive(true);
@@ -841,7 +841,7 @@ public class RoomMultiplayerMenu : Photon.MonoBehaviour
 				"Room: " + servnamefix.Remove(servnamefix.Length - 16));
 		}
 		
-		Awooledweops = PhotonNetwork.room.name;
+		roomName = PhotonNetwork.room.name;
 		
 		GUI.Box(new Rect(Screen.width / 2 - 50, 45, 100, 30), formatedTime);
 		
