@@ -25,10 +25,10 @@ public class BBCNewsReel : MonoBehaviour {
 	/// Needs at least two news entries, since two lines are shown at once.
 	/// </summary>
 	void Start () {
-		GameObject go = Instantiate (prefab, transform) as GameObject;
+		GameObject go = Instantiate (prefab, transform);
 		go.GetComponent<Text> ().text = news[index];
 		index++;
-		go = Instantiate (prefab, transform) as GameObject;
+		go = Instantiate (prefab, transform);
 		go.GetComponent<Text> ().text = news [index];
 		index++;
 		StartCoroutine (Live ());
@@ -49,7 +49,7 @@ public class BBCNewsReel : MonoBehaviour {
 		if (index == news.Length){
 			index = 0;
 		}
-		GameObject go = Instantiate (prefab, transform) as GameObject;
+		GameObject go = Instantiate (prefab, transform);
 		go.GetComponent<Text> ().text = news [index];
 		index++;
 		// Each pass starts the next one as a new coroutine.

@@ -80,7 +80,7 @@ public class LobbyInterface : MonoBehaviour {
 			Object.Destroy(child.gameObject);
 
 		foreach(LeaderboardAccount account in accounts) {
-			GameObject slot = Instantiate(RankingSlot, Vector3.zero, Quaternion.identity)as GameObject;
+			GameObject slot = Instantiate(RankingSlot, Vector3.zero, Quaternion.identity);
 			slot.transform.SetParent(RankingScrollRectContent.transform);
 			slot.transform.SetAsLastSibling();
 			slot.GetComponent<RankingPlayerSpot>().account = account;
@@ -121,7 +121,7 @@ public class LobbyInterface : MonoBehaviour {
 		LobbyInfo.text = "> Lobby -> " + ConnectMenu.instance.regionConnected;
 
 		for (int i = 0; i < ConnectMenu.instance.allRooms.Length; i++) {
-			GameObject slot = Instantiate(MatchSlot, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject slot = Instantiate(MatchSlot, Vector3.zero, Quaternion.identity);
 			slot.transform.SetParent(FindMatchScrollRectContent.transform);
 			slot.transform.SetAsLastSibling();
 			slot.GetComponent<MatchSpot>().Feed(ConnectMenu.instance.allRooms[i]);

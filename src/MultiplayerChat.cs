@@ -55,7 +55,7 @@ public class MultiplayerChat : Photon.MonoBehaviour {
 			teamColor = RoomMultiplayerMenu.instance.team_2_Color;
 		}
 
-		GameObject go = Instantiate(chatMessagePrefab, chatScrollRect.content) as GameObject;
+		GameObject go = Instantiate(chatMessagePrefab, chatScrollRect.content);
 		go.GetComponent<Text>().text = "<color=#" + ColorUtility.ToHtmlStringRGB(teamColor) + ">" + name + "</color>" + "<color=white>" + text + "</color>";
 		int tooMany = Mathf.FloorToInt(chatScrollRect.content.rect.height / chatMessagePrefab.GetComponent<RectTransform>().rect.height) + 1;
 		if (chatScrollRect.content.childCount >= tooMany) {
